@@ -1,0 +1,149 @@
+using AutoMapper;
+using Seldavio.E2.Comercial.AV.Mobile.Model;
+using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes;
+using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes.DTO;
+
+namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers
+{
+    /// <summary>
+    /// Registers every map through the static Mapper, pairing each model type with its domain type.
+    /// </summary>
+    public class AutoMapperConfig
+    {
+
+        /// <summary>
+        /// Mapper.Initialize replaces the whole static configuration. Call it once at startup,
+        /// before any Mapper.Map, because a second call discards maps that were set up elsewhere.
+        /// </summary>
+        public static void RegisterMappings()
+        {
+            Mapper.Initialize(x =>
+            {
+                // Each type pair has one profile per direction. When adding a mapping, register
+                // both directions so a round trip works.
+                x.AddProfile<DomainToModelIncerirLoginUcDto>();
+                x.AddProfile<ModelToDomainIncerirLoginUcDto>(); 
+
+                x.AddProfile<DomainToModelUC>();
+                x.AddProfile<ModelToDomainUC>();
+
+                x.AddProfile<DomainToModelLogin>();
+                x.AddProfile<ModelToDomainLogin>();
+
+                x.AddProfile<DomainToModelDadosCadUC>();
+                x.AddProfile<ModelToDomainDadosCadUC>();
+            });
+        }
+
+    }
+
+    class DomainToModelDadosCadUC : Profile
+    {
+        public override string ProfileName
+        {
+            get { return "DomainToModelDadosCadUC"; }
+        }
+
+        /// <summary>
+        /// Members are matched by name. Destination members with no counterpart are left at their
+        /// default value.
+        /// </summary>
+        protected override void Configure()
+        {
+            Mapper.CreateMap<DadosCadastraisUcDTO, DadosCadastraisUcModel>();
+        }
+    }
+
+    class DomainToModelIncerirLoginUcDto : Profile
+    {
+        public override string ProfileName
+        {
+            get { return "DomainToModelIncerirLoginUcDto"; }
+        }
+
+        protected override void Configure()
+        {
+            Mapper.CreateMap<InserirLoginUcDto, InserirLoginUcDtoModel>();
+
+        }
+    }
+
+    class DomainToModelLogin : Profile
+    {
+        public override string ProfileName
+        {
+            get { return "DomainToModelLogin"; }
+        }
+
+        protected override void Configure()
+        {
+            Mapper.CreateMap<Logins, LoginsModel>();
+        }
+    }
+
+    class DomainToModelUC : Profile
+    {
+        public override string ProfileName
+        {
+            get { return "DomainToModelUC"; }
+        }
+
+        protected override void Configure()
+        {
+            Mapper.CreateMap<Uc, UcModel>();
+        }
+    }
+
+
+    class ModelToDomainDadosCadUC : Profile
+    {
+        public override string ProfileName
+        {
+            get { return "ModelToDomainDadosCadUC"; }
+        }
+
+        protected override void Configure()
+        {
+            Mapper.CreateMap<DadosCadastraisUcModel, DadosCadastraisUcDTO>();
+        }
+    }
+
+    class ModelToDomainIncerirLoginUcDto : Profile
+    {
+        public override string ProfileName
+        {
+            get { return "ModelToDomainIncerirLoginUcDto"; }
+        }
+
+        protected override void Configure()
+        {
+            Mapper.CreateMap<InserirLoginUcDtoModel, InserirLoginUcDto>();
+        }
+    }
+
+    class ModelToDomainLogin : Profile
+    {
+        public override string ProfileName
+        {
+            get { return "ModelToDomainLogin"; }
+        }
+
+        protected override void Configure()
+        {
+            Mapper.CreateMap<LoginsModel, Logins>();
+        }
+    }
+
+    class ModelToDomainUC : Profile
+    {
+        public override string ProfileName
+        {
+            get { return "ModelToDomainUC"; }
+        }
+
+        protected override void Configure()
+        {
+            Mapper.CreateMap<UcModel, Uc>();
+        }
+    }
+}
