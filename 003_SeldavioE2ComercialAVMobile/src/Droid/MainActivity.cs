@@ -55,13 +55,16 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid
                 Popup.Init(this, bundle);
 
                 // The resolver may already be set when the activity is recreated in the same
-                // process; setting it twice is avoided.
-                if (Resolver.IsSet == false)
+                // process; setting it twice is avoided, and so is starting the infrastructure again
+                // (AutoMapper's Mapper.Initialize throws when it is called a second time).
+                var primeiraCriacao = Resolver.IsSet == false;
+                if (primeiraCriacao)
                     SetIoc();
 
                 Xamarin.FormsMaps.Init(this, bundle);
                 UserDialogs.Init(this);
-                new ApplicationController().IniciarInfraAplicacao();
+                if (primeiraCriacao)
+                    new ApplicationController().IniciarInfraAplicacao();
 
             }
             catch (Exception e)

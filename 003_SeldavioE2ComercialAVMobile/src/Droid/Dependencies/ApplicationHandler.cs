@@ -3,6 +3,8 @@ using Android.App;
 using Android.OS;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies.ApplicationHandler))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies
 {
     public class ApplicationHandler : IApplicationHandler

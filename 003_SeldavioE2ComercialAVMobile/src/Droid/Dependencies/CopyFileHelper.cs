@@ -3,6 +3,8 @@ using System.IO;
 using Android.App;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies.CopyFileHelper))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies
 {
     class CopyFileHelper : ICopyFileHelper

@@ -8,6 +8,8 @@ using System;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Interfaces;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies.PDFView))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies
 {
     public class PDFView : IPDFView

@@ -1,6 +1,8 @@
 using Android.Content;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies.ParameterHandler))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies
 {
     public class ParameterHandler : IParameterHandler

@@ -2,6 +2,8 @@ using System;
 using Seldavio.E2.Comercial.AV.Mobile.Controller;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies.PushNotificationService))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies
 {
     public class PushNotificationService : IPushNotificationService

@@ -3,6 +3,8 @@ using Android.Content;
 using Android.Net;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies.URLView))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies
 {
     public class URLView : IURLView

@@ -33,7 +33,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.PushNotification
             // A data payload must carry Mensagem, Titulo, DadosAdicionais, Origem and
             // CodigoOrigem. The indexer throws on any missing key, and DadosAdicionais must be a
             // JSON object of string values.
-            if (dataPayload != null)
+            if (dataPayload != null && dataPayload.Count > 0)
             {
                 notificationMessage = dataPayload["Mensagem"];
                 title = dataPayload["Titulo"];
@@ -77,6 +77,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.PushNotification
             PendingIntent pendingIntent = PendingIntent.GetActivity(this, notificationId, intent, PendingIntentFlags.OneShot);
             var bitmap = BitmapFactory.DecodeResource(Resources, Resource.Mipmap.logo_app);
 
+            messageBody = messageBody.Replace("\\n", "\n");
+
             NotificationCompat.Builder builder = new NotificationCompat.Builder(this, MainActivity.CHANNEL_ID)
                 .SetSmallIcon(Resource.Drawable.push_icon)
                 .SetLargeIcon(bitmap)
@@ -93,7 +95,6 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.PushNotification
                 var inboxStyle = new NotificationCompat.InboxStyle();
                 inboxStyle.SetBigContentTitle(title);
 
-                messageBody = messageBody.Replace("\\n", "\n");
                 // Splits on Environment.NewLine. With "\n" as the newline, "a\nb" yields the two
                 // rows "a" and "b".
                 var lines = messageBody.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);

@@ -2,6 +2,8 @@ using Android.Content;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseBorderFrame.UseBorderFrame), typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer.UseBorderFrameRenderer))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 {
     /// <summary>

@@ -5,6 +5,8 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseContentPage;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(UseContentPage), typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer.UseContentPageRenderer))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 {
     public class UseContentPageRenderer : PageRenderer

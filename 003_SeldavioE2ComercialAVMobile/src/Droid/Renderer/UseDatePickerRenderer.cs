@@ -4,6 +4,8 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseDatePicker;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(UseDatePicker), typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer.UseDatePickerRenderer))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 {    
     public class UseDatePickerRenderer : DatePickerRenderer

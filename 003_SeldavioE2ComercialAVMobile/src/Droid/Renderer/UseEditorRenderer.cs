@@ -5,6 +5,8 @@ using Xamarin.Forms.Platform.Android;
 using AndroidText = Android.Text;
 using AndroidWiget = Android.Widget;
 
+[assembly: ExportRenderer(typeof(UseEditor), typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer.UseEditorRenderer))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 {
     public class UseEditorRenderer : EditorRenderer

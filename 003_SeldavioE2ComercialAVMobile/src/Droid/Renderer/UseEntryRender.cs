@@ -9,6 +9,8 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseEntry;
 using AndroidText = Android.Text;
 using System.Text.RegularExpressions;
 
+[assembly: ExportRenderer(typeof(UseEntry), typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer.UseEntryRender))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 {
     public class UseEntryRender :  EntryRenderer

@@ -5,6 +5,8 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseImage;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(UseImage), typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer.UseImageRender))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 {
     /// <summary>

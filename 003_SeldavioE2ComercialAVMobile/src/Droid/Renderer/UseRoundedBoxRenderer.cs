@@ -6,6 +6,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using BoxView = Xamarin.Forms.BoxView;
 
+[assembly: ExportRenderer(typeof(UseRoundedBox), typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer.UseRoundedBoxRenderer))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 {
     class UseRoundedBoxRenderer : global::Xamarin.Forms.Platform.Android.BoxRenderer

@@ -9,6 +9,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
 
+[assembly: ExportRenderer(typeof(UseChart), typeof(UseSfChartRenderer))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 {
     /// <summary>

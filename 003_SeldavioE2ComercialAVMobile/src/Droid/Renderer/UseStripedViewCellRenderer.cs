@@ -8,7 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using View = Android.Views.View;
 
-[assembly: ExportRenderer(typeof(CustomViewCell), typeof(UseStripedViewCellRenderer))]
+[assembly: ExportRenderer(typeof(Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseStripedViewCell.UseStripedViewCell), typeof(UseStripedViewCellRenderer))]
 
 
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer

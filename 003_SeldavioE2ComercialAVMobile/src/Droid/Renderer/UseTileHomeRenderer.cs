@@ -4,6 +4,8 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseTile;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(UseTileHome), typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer.UseTileHomeRenderer))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 {
     /// <summary>

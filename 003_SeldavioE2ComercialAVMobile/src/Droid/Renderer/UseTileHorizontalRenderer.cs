@@ -3,6 +3,8 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseTile;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(UseTileHorizontal), typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer.UseTileHorizontalRenderer))]
+
 namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 {
     /// <summary>
