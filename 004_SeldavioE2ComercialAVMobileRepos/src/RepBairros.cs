@@ -10,7 +10,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Repositorio
 {
     public class RepBairros : RepositorioBase<Bairros>, IRepBairros
     {
-        public Infra.TableQuery<Bairros> RecuperarBase(DadosAmbiente amb)
+        public TableQuery<Bairros> RecuperarBase(DadosAmbiente amb)
         {
             return base.Conexao.Table<Bairros>();
         }

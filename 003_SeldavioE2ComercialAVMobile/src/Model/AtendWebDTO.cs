@@ -1,5 +1,4 @@
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Model;
-using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Model;
 using Seldavio.E2.Comercial.AV.Mobile.Controller;
 using System;
 

@@ -1,6 +1,5 @@
 using System;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Model;
-using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Model;
 
 namespace Seldavio.E2.Comercial.AV.Mobile.Model
 {

@@ -48,9 +48,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers
         /// Members are matched by name. Destination members with no counterpart are left at their
         /// default value.
         /// </summary>
-        protected override void Configure()
+        public DomainToModelDadosCadUC()
         {
-            Mapper.CreateMap<DadosCadastraisUcDTO, DadosCadastraisUcModel>();
+            CreateMap<DadosCadastraisUcDTO, DadosCadastraisUcModel>();
         }
     }
 
@@ -61,9 +61,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers
             get { return "DomainToModelIncerirLoginUcDto"; }
         }
 
-        protected override void Configure()
+        public DomainToModelIncerirLoginUcDto()
         {
-            Mapper.CreateMap<InserirLoginUcDto, InserirLoginUcDtoModel>();
+            CreateMap<InserirLoginUcDto, InserirLoginUcDtoModel>();
 
         }
     }
@@ -75,9 +75,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers
             get { return "DomainToModelLogin"; }
         }
 
-        protected override void Configure()
+        public DomainToModelLogin()
         {
-            Mapper.CreateMap<Logins, LoginsModel>();
+            CreateMap<Logins, LoginsModel>();
         }
     }
 
@@ -88,9 +88,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers
             get { return "DomainToModelUC"; }
         }
 
-        protected override void Configure()
+        public DomainToModelUC()
         {
-            Mapper.CreateMap<Uc, UcModel>();
+            CreateMap<Uc, UcModel>();
         }
     }
 
@@ -102,9 +102,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers
             get { return "ModelToDomainDadosCadUC"; }
         }
 
-        protected override void Configure()
+        public ModelToDomainDadosCadUC()
         {
-            Mapper.CreateMap<DadosCadastraisUcModel, DadosCadastraisUcDTO>();
+            CreateMap<DadosCadastraisUcModel, DadosCadastraisUcDTO>();
         }
     }
 
@@ -115,9 +115,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers
             get { return "ModelToDomainIncerirLoginUcDto"; }
         }
 
-        protected override void Configure()
+        public ModelToDomainIncerirLoginUcDto()
         {
-            Mapper.CreateMap<InserirLoginUcDtoModel, InserirLoginUcDto>();
+            CreateMap<InserirLoginUcDtoModel, InserirLoginUcDto>();
         }
     }
 
@@ -128,9 +128,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers
             get { return "ModelToDomainLogin"; }
         }
 
-        protected override void Configure()
+        public ModelToDomainLogin()
         {
-            Mapper.CreateMap<LoginsModel, Logins>();
+            CreateMap<LoginsModel, Logins>();
         }
     }
 
@@ -141,9 +141,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers
             get { return "ModelToDomainUC"; }
         }
 
-        protected override void Configure()
+        public ModelToDomainUC()
         {
-            Mapper.CreateMap<UcModel, Uc>();
+            CreateMap<UcModel, Uc>();
         }
     }
 }

@@ -62,7 +62,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Model
         /// is raised and the method returns false. propertyName must match the property's name for
         /// bindings to refresh.
         /// </summary>
-        protected bool SetField<T>(ref T field, T value, string propertyName)
+        protected bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {
             if (EqualityComparer<T>.Default.Equals(field, value))
                 return false;

@@ -1,12 +1,6 @@
-using System.Net;
 using System.Net.Http;
 using Seldavio.E2.Comercial.AV.Mobile.IoC;
-using Seldavio.E2.Comercial.AV.Mobile.IoC.Config;
-using Seldavio.E2.Comercial.AV.Mobile.IoC.HttpManager;
-using Seldavio.E2.Comercial.AV.Mobile.IoC.HttpManager.Abstract;
-using Seldavio.E2.Comercial.AV.Mobile.IoC.TratarRetornoApi;
 using Seldavio.E2.Comercial.AV.Mobile.Model;
-using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Particionamento;
 using Xamarin.Forms;
 
 namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Utils
