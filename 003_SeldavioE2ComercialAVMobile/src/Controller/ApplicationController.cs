@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Services;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Interfaces;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;

@@ -7,8 +7,6 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
 using Seldavio.E2.Comercial.AV.Mobile.Model;
 using Seldavio.E2.Comercial.AV.Mobile.Model.DTO;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes.DTO;
-using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes.Infra;
-using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Entidades;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Interfaces.Aplicacao;
 using Xamarin.Forms;
 

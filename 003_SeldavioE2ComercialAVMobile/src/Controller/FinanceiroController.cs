@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
-using Toasts.Forms.Plugin.Abstractions;
 using TinyIoC;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Enums;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;

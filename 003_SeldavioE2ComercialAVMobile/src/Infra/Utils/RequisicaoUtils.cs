@@ -64,10 +64,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Utils
                 NaoAutorizado?.Invoke(null, new NaoAutorizadoEventArgs());
 
             string texto = response.Content.ReadAsStringAsync().Result;
-            if (string.IsNullOrWhiteSpace(texto))
-                return response.ReasonPhrase;
-            // A message sent as a JSON string comes without its quotes.
-            return texto.StartsWith("\"") ? JsonConvert.DeserializeObject<string>(texto) : texto;
+            return string.IsNullOrWhiteSpace(texto) ? response.ReasonPhrase : texto;
         }
 
         private static async Task<HttpResponseMessage> EnviarAsync(Func<HttpClient, Task<HttpResponseMessage>> requisicao, bool enviaAutorizacao)

@@ -2,6 +2,7 @@ using Xamarin.Forms;
 
 namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Utils
 {
+    using View = Xamarin.Forms.View;
     public static class ThemeStyle
     {
         public static Style lbPadrao

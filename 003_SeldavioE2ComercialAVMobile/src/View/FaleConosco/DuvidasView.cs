@@ -160,7 +160,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco
                     Style = ThemeStyle.StackContent,
                     Children =
                     {
-                        new UseTitle(titulo: "Dúvidas", bold: false),
+                        new UseTitle("Dúvidas", false),
                         slCampos
                     }
                 }

@@ -63,8 +63,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco
 			{
 				Setters =
 				{
-					new Setter { Property = HorizontalOptionsProperty, Value = LayoutOptions.EndAndExpand },
-					new Setter { Property = VerticalOptionsProperty, Value = LayoutOptions.Fill },
+					new Setter { Property = Label.HorizontalOptionsProperty, Value = LayoutOptions.EndAndExpand },
+					new Setter { Property = Label.VerticalOptionsProperty, Value = LayoutOptions.Fill },
 					new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Italic },
 					new Setter { Property = Label.FontSizeProperty, Value =  Utils.FontSize(NamedSize.Medium) },
 				}
@@ -74,8 +74,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco
 			{
 				Setters =
 				{
-					new Setter { Property = HorizontalOptionsProperty, Value = LayoutOptions.StartAndExpand },
-					new Setter { Property = VerticalOptionsProperty, Value = LayoutOptions.Fill },
+					new Setter { Property = Label.HorizontalOptionsProperty, Value = LayoutOptions.StartAndExpand },
+					new Setter { Property = Label.VerticalOptionsProperty, Value = LayoutOptions.Fill },
 					new Setter { Property = Label.FontSizeProperty, Value =  Utils.FontSize(NamedSize.Small) },
 				}
 			};

@@ -1,8 +1,5 @@
-using Rg.Plugins.Popup.Services;
 using System;
-using Seldavio.E2.Comercial.AV.Mobile.Accesses.Interface;
 using Seldavio.E2.Comercial.AV.Mobile.Controller;
-using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseAlertMessage.Popup;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseButton;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseContentPage;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseEntry;
@@ -10,17 +7,13 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseImage;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseLabel;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseListView;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseTitle;
-using Seldavio.E2.Comercial.AV.Mobile.Infra.Controller;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Converter;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Enums;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
 using Seldavio.E2.Comercial.AV.Mobile.Model;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes.DTO;
-using Seldavio.E2.Comercial.AV.Mobile.Repositorio.dao;
-using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Entities;
 using Xamarin.Forms;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseScrollView;
-using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseStackLayout;
 
 namespace Seldavio.E2.Comercial.AV.Mobile.View.Financeiro
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Enums;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
-using Seldavio.E2.Comercial.AV.Mobile.Infra.Extensions;
 using Seldavio.E2.Comercial.AV.Mobile.Controller;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseImage;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseLabel;
@@ -17,7 +16,6 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseStripedViewCell;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseListView;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes.DTO;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseContentPage;
-using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes.DTOConverter;
 
 namespace Seldavio.E2.Comercial.AV.Mobile.View.Financeiro
 {

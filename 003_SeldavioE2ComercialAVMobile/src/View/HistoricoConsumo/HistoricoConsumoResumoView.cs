@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Rg.Plugins.Popup.Pages;
 using Seldavio.E2.Comercial.AV.Mobile.Controller;
-using Seldavio.E2.Comercial.AV.Mobile.Droid.Util;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseListView;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UsePicker;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseStripedViewCell;
@@ -12,13 +11,10 @@ using Seldavio.E2.Comercial.AV.Mobile.Model.DTO;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes.DTO;
 using Xamarin.Forms;
 using System.Globalization;
-using Seldavio.E2.Comercial.AV.Mobile.Infra.Services;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseLabel;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Converter;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseContentPage;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseTitle;
-using Seldavio.E2.Comercial.AV.Mobile.Infra.Applications;
-using Rg.Plugins.Popup.Services;
 
 namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoConsumo
 {

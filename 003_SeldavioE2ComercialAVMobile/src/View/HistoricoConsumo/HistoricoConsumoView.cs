@@ -1,11 +1,6 @@
-using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
-using Seldavio.E2.Comercial.AV.Mobile.Accesses;
 using Seldavio.E2.Comercial.AV.Mobile.Controller;
-using Seldavio.E2.Comercial.AV.Mobile.Controller.Base;
-using Seldavio.E2.Comercial.AV.Mobile.Controller.Caches;
-using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseAlertMessage.Popup;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseCarouselPage;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseContentPage;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Enums;

@@ -6,7 +6,6 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseTitle;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Enums;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes.DTO;
-using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes.Models;
 using Seldavio.E2.Comercial.AV.Mobile.View.Financeiro;
 using Xamarin.Forms;
 

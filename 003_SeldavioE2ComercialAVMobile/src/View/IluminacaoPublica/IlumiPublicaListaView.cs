@@ -419,7 +419,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
                 Style = ThemeStyle.StackContent,
                 Children =
                 {
-                    new UseTitle("Iluminação pública",showBack: false),
+                    new UseTitle("Iluminação pública",false),
                     stackMain
                 }
             };

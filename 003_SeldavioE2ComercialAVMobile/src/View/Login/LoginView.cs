@@ -263,7 +263,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
         /// </summary>
         private UseImage GetImageForAvatar()
         {
-            UseImage imageAvatar = new UseImage(redondo: true)
+            UseImage imageAvatar = new UseImage(true)
             {
                 Aspect = Aspect.AspectFill,
                 WidthRequest = 50,

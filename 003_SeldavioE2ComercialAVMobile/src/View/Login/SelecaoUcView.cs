@@ -156,7 +156,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             {
                 // The login type is looked up first when there is no authorization yet or its type
                 // is NaoInformado, so LoginView opens with a known login type.
-                if (VariaveisAmbiente.Authorization == null || VariaveisAmbiente.Authorization.TipoLogin == TipoLogin.NaoInformado)
+                if (VariaveisAmbiente.Authorization == null || VariaveisAmbiente.Authorization.TipoLogin == TipoLogin.Nenhum)
                     await new AutenticacaoController().BuscaTipoLogin();
 
                 // Cleared while LoginView is pushed so that OnDisappearing, which runs during this
@@ -380,7 +380,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             };
             // The avatar comes from Login.Avatar through ImageSourceConverter. The labels are
             // InputTransparent so that taps fall through to the row's selection.
-            imgAvatar.SetBinding(UseImage.SourceProperty, "Login.Avatar", converter: new ImageSourceConverter());
+            imgAvatar.SetBinding(UseImage.SourceProperty, "Login.Avatar", converter: new Infra.Converter.ImageSourceConverter());
 
             imgEditar = new UseImage(true)
             {
@@ -476,9 +476,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             var bindingUsuLogin = this.BindingContext as InserirLoginUcDtoModel;
 
             if (App.IsTablet)
-                await App.MainPageView.OpenInNavigation(new AlterarDadosBaseUCView(bindingUsuLogin.Login.CodigoUc, parentView: this.ParentView as UseListView), false);
+                await App.MainPageView.OpenInNavigation(new AlterarDadosBaseUCView(bindingUsuLogin.Login.CodigoUc, this.ParentView as UseListView), false);
             else
-                await App.MainPageView.OpenInNavigation(new AlterarDadosBaseUCView(bindingUsuLogin.Login.CodigoUc, parentView: this.ParentView as UseListView), false);
+                await App.MainPageView.OpenInNavigation(new AlterarDadosBaseUCView(bindingUsuLogin.Login.CodigoUc, this.ParentView as UseListView), false);
         }
     }
 }

@@ -278,7 +278,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Main
             tileUcLogada.HorizontalOptions = LayoutOptions.FillAndExpand;
             // The tile's image and text bind to Avatar and Apelido relative to the tile's own
             // BindingContext, which is the Login set in OpcoesView_BindingContextChanged.
-            tileUcLogada.imgTile.SetBinding(Image.SourceProperty, "Avatar", converter: new ImageSourceConverter());
+            tileUcLogada.imgTile.SetBinding(Image.SourceProperty, "Avatar", converter: new Infra.Converter.ImageSourceConverter());
             tileUcLogada.lbText.SetBinding(Label.TextProperty, "Apelido");
             tileUcLogada.Clicked += tileUcLogada_Clicked;
 

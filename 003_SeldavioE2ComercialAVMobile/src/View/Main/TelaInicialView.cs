@@ -11,7 +11,6 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseTile;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Enums;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes;
-using Seldavio.E2.Comercial.AV.Mobile.Service;
 using Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco;
 using Seldavio.E2.Comercial.AV.Mobile.View.InformacoesAplicativo;
 using Seldavio.E2.Comercial.AV.Mobile.View.Login;

@@ -9,7 +9,6 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseStripedViewCell;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseTitle;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Converter;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Enums;
-using Seldavio.E2.Comercial.AV.Mobile.Infra.Exceptions;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
 using Seldavio.E2.Comercial.AV.Mobile.Model.DTO;
 using Seldavio.E2.Comercial.AV.Mobile.View.NaoCliente.Main;

@@ -344,7 +344,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Fill,
                 InputTransparent = true
-            }, column: 0, row: 0);
+            }, 0, 0);
 
             // Row 0 combines the protocol number and its status, with the status pushed to the end
             // through LayoutOptions.End.
@@ -357,7 +357,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
                     lbProtocolo,
                     lbStatus
                 }
-            }, column: 1, row: 0);
+            }, 1, 0);
 
             grid.Children.Add(new UseLabel()
             {
@@ -365,8 +365,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Fill,
                 InputTransparent = true
-            }, column: 0, row: 1);
-            grid.Children.Add(lbRequerente, column: 1, row: 1);
+            }, 0, 1);
+            grid.Children.Add(lbRequerente, 1, 1);
 
             grid.Children.Add(new UseLabel()
             {
@@ -374,8 +374,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Fill,
                 InputTransparent = true
-            }, column: 0, row: 2);
-            grid.Children.Add(lbServico, column: 1, row: 2);
+            }, 0, 2);
+            grid.Children.Add(lbServico, 1, 2);
 
             grid.Children.Add(new UseLabel()
             {
@@ -383,8 +383,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Fill,
                 InputTransparent = true
-            }, column: 0, row: 3);
-            grid.Children.Add(lbDescricao, column: 1, row: 3);
+            }, 0, 3);
+            grid.Children.Add(lbDescricao, 1, 3);
 
             grid.Children.Add(new UseLabel()
             {
@@ -393,8 +393,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Fill,
                 InputTransparent = true
-            }, column: 0, row: 4);
-            grid.Children.Add(lbResposta, column: 1, row: 4);
+            }, 0, 4);
+            grid.Children.Add(lbResposta, 1, 4);
 
             stackCell = new StackLayout()
             {

@@ -14,7 +14,6 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Enums;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
 using Seldavio.E2.Comercial.AV.Mobile.Model;
 using Seldavio.E2.Comercial.AV.Mobile.View.Login;
-using Seldavio.E2.Comercial.AV.Mobile.View.MainPage;
 using Xamarin.Forms;
 
 namespace Seldavio.E2.Comercial.AV.Mobile.View.UC

@@ -70,7 +70,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                                         {
                                             HorizontalOptions = LayoutOptions.Start,
                                             VerticalOptions = LayoutOptions.Fill,
-                                            FontSize = Utils.Utils.FontSize(NamedSize.Small),
+                                            FontSize = Utils.FontSize(NamedSize.Small),
                                             Text = "Telefone para contato"
                                         },
                                         new StackLayout()
@@ -107,7 +107,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                 VerticalOptions = LayoutOptions.Fill,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 Text = "Utilize esta opção para nos informar mensalmente a leitura do seu medidor.",
-                FontSize = Utils.Utils.FontSize(NamedSize.Small)
+                FontSize = Utils.FontSize(NamedSize.Small)
             };
 
             entryLeituraKwh = new UseEntry()
@@ -135,7 +135,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                 WidthRequest = 60,
                 TipoCampo = TipoCampo.DDD,
                 Placeholder = "DDD",
-                Text = Utils.Utils.GetDDD(model.Fone)
+                Text = Utils.GetDDD(model.Fone)
             };
 
             entryTelefone = new UseEntry()
@@ -143,7 +143,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                 Style = ThemeStyle.entryStartExpand,
                 TipoCampo = TipoCampo.Telefone,
                 Placeholder = "Telefone",
-                Text = Utils.Utils.GetFone(model.Fone)
+                Text = Utils.GetFone(model.Fone)
             };
 
             btnSalvar = new UseButton()

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Seldavio.E2.Comercial.AV.Mobile.Controller;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseContentPage;
-using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseFrame;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseLabel;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseListView;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseStripedViewCell;
@@ -69,7 +68,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                 VerticalOptions = LayoutOptions.Fill,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 Text = "Saiba a data das próximas leituras em sua Unidade Consumidora",
-                FontSize = Utils.Utils.FontSize(NamedSize.Small)
+                FontSize = Utils.FontSize(NamedSize.Small)
             };
 
             this.UseListView = new UseListView()
@@ -107,7 +106,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
 
             UseLabel lblTitMes = new UseLabel()
             {
-                FontSize = Utils.Utils.FontSize(NamedSize.Small),
+                FontSize = Utils.FontSize(NamedSize.Small),
                 LineBreakMode = LineBreakMode.NoWrap,
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Fill,
@@ -120,7 +119,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
 
             UseLabel lblTitLeitura = new UseLabel()
             {
-                FontSize = Utils.Utils.FontSize(NamedSize.Small),
+                FontSize = Utils.FontSize(NamedSize.Small),
                 LineBreakMode = LineBreakMode.NoWrap,
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Fill,
@@ -132,7 +131,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
 
             UseLabel lblTitApresentacao = new UseLabel()
             {
-                FontSize = Utils.Utils.FontSize(NamedSize.Small),
+                FontSize = Utils.FontSize(NamedSize.Small),
                 LineBreakMode = LineBreakMode.NoWrap,
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Fill,
@@ -185,7 +184,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
 
             UseLabel lblMes = new UseLabel()
             {
-                FontSize = Utils.Utils.FontSize(NamedSize.Small),
+                FontSize = Utils.FontSize(NamedSize.Small),
                 LineBreakMode = LineBreakMode.NoWrap,
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Fill
@@ -199,7 +198,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
 
             UseLabel lblLeitura = new UseLabel()
             {
-                FontSize = Utils.Utils.FontSize(NamedSize.Small),
+                FontSize = Utils.FontSize(NamedSize.Small),
                 LineBreakMode = LineBreakMode.NoWrap,
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Fill
@@ -210,7 +209,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
 
             UseLabel lblApresentacao = new UseLabel()
             {
-                FontSize = Utils.Utils.FontSize(NamedSize.Small),
+                FontSize = Utils.FontSize(NamedSize.Small),
                 LineBreakMode = LineBreakMode.NoWrap,
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Fill

@@ -61,7 +61,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                 VerticalOptions = LayoutOptions.Fill,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 Text = "Quer receber sua fatura por e-mail?\nRegistre seu pedido.",
-                FontSize = Utils.Utils.FontSize(NamedSize.Small)
+                FontSize = Utils.FontSize(NamedSize.Small)
             };
 
             entryRequerente = new UseEntry()
@@ -108,7 +108,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
             };
             // The single model.Fone value is split into area code and number, and the two parts
             // are joined again when the request is sent.
-            entryFoneDDD.Text = Utils.Utils.GetDDD(model.Fone);
+            entryFoneDDD.Text = Utils.GetDDD(model.Fone);
 
             entryFone = new UseEntry()
             {
@@ -116,7 +116,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                 TipoCampo = TipoCampo.Telefone,
                 Placeholder = "Telefone"
             };
-            entryFone.Text = Utils.Utils.GetFone(model.Fone);
+            entryFone.Text = Utils.GetFone(model.Fone);
 
             // The switch starts on, but its value is never read, because DocumentoImpresso is
             // always sent as false.
@@ -172,7 +172,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                                         {
                                             HorizontalOptions = LayoutOptions.Start,
                                             VerticalOptions = LayoutOptions.Fill,
-                                            FontSize = Utils.Utils.FontSize(NamedSize.Small),
+                                            FontSize = Utils.FontSize(NamedSize.Small),
                                             Text = "Telefone para contato"
                                         },
                                         new StackLayout

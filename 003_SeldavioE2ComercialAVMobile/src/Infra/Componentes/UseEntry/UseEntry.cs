@@ -19,7 +19,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseEntry
         public Color PlaceHolderTextColor { get; set; }
 
         public Color disabledBackgroundColor;
-        private View nextComponent;
+        private Xamarin.Forms.View nextComponent;
         private TipoCampo tipoCampo;
 
         public Color DisabledBackgroundColor
@@ -61,7 +61,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseEntry
             this.TipoCampo = TipoCampo.Default;
         }
 
-        public View NextComponent
+        public Xamarin.Forms.View NextComponent
         {
             get
             {

@@ -117,7 +117,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseTile
 
             };
 
-            ImgIcon = new UseImage.UseImage(raize: true)
+            ImgIcon = new UseImage.UseImage(true)
             {
                 Aspect = Aspect.AspectFill,
                 HeightRequest = App.IsTablet ? 90 : 60,
@@ -127,7 +127,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseTile
                 InputTransparent = true
             };
 
-            ImgAlert = new UseImage.UseImage(raize: true)
+            ImgAlert = new UseImage.UseImage(true)
             {
                 Aspect = Aspect.AspectFill,
                 HeightRequest = App.IsTablet ? 33 : 28,

@@ -6,20 +6,14 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseMasterDetailPage;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseNavigationPage;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Enums;
 using Seldavio.E2.Comercial.AV.Mobile.Model;
-using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Repository;
-using Seldavio.E2.Comercial.AV.Mobile.View.Adesao;
 using Seldavio.E2.Comercial.AV.Mobile.View.BandeiraTarifaria;
-using Seldavio.E2.Comercial.AV.Mobile.View.Entrada;
 using Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco;
-using Seldavio.E2.Comercial.AV.Mobile.View.Geotecnologia;
 using Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica;
-using Seldavio.E2.Comercial.AV.Mobile.View.Informativos;
 using Seldavio.E2.Comercial.AV.Mobile.View.InformacoesAplicativo;
 using Seldavio.E2.Comercial.AV.Mobile.View.InformarFaltaEnergia;
 using Seldavio.E2.Comercial.AV.Mobile.View.NaoCliente.Home;
 using Seldavio.E2.Comercial.AV.Mobile.View.PostosAtendimento;
 using Seldavio.E2.Comercial.AV.Mobile.View.Protocolo;
-using Seldavio.E2.Comercial.AV.Mobile.View.SegundaVia;
 using Xamarin.Forms;
 
 namespace Seldavio.E2.Comercial.AV.Mobile.View.NaoCliente.Main

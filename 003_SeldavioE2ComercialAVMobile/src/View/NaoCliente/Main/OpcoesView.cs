@@ -3,7 +3,6 @@ using System;
 
 using System.Collections.Generic;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseListView;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseLabel;
