@@ -1,0 +1,24 @@
+using System;
+using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
+using Stubs;
+
+namespace SeldavioE2ComercialAVMobile.Tests
+{
+    /// <summary>
+    /// Starts the server stand-in in-process on a free loopback port, with its own data file, and
+    /// points the app's two server addresses at it. Use it as a class or collection fixture;
+    /// <see cref="Servidor"/> gives the addresses and the login type to report (TipoLogin).
+    /// </summary>
+    public sealed class ServidorFixture : IDisposable
+    {
+        public Servidor Servidor { get; } = Servidor.Iniciar("http://127.0.0.1:0");
+
+        public ServidorFixture()
+        {
+            VariaveisAmbiente.WebApiEndereco = Servidor.WebApiEndereco;
+            VariaveisAmbiente.ServidorPushApi = Servidor.ServidorPushApi;
+        }
+
+        public void Dispose() => Servidor.Dispose();
+    }
+}
