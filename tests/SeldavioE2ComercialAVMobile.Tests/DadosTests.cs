@@ -25,7 +25,9 @@ namespace SeldavioE2ComercialAVMobile.Tests
 
         private static string CaminhoBanco()
         {
-            // The folder that ApplicationController.InitLocalFiles gives the app.
+            // The folder that ApplicationController.InitLocalFiles gives the app, in a folder of the
+            // tests' own, as the host stand-in does.
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "DadosTests")).FullName);
             VariaveisAmbiente.AppPersonalDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + Path.DirectorySeparatorChar;
             return Path.Combine(VariaveisAmbiente.AppPersonalDir, "AgenciaVirtual.db");
         }
