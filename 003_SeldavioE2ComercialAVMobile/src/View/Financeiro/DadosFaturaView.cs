@@ -426,9 +426,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Financeiro
             addClassificacao(gItens, faturaDTO.Itens.Where(x => x.Classificacao == 2).ToList(), "Serviços");
             addClassificacao(gItens, faturaDTO.Itens.Where(x => x.Classificacao == 3).ToList(), "Convenios");
             addClassificacao(gItens, faturaDTO.Itens.Where(x => x.Classificacao == 4).ToList(), "ICMS");
-            // This filter takes only codes above 5. Items whose code matches none of the five
-            // filters are not listed anywhere.
-            addClassificacao(gItens, faturaDTO.Itens.Where(x => x.Classificacao > 5).ToList(), "Outros");
+            // Codes from 5 up are listed under Outros.
+            addClassificacao(gItens, faturaDTO.Itens.Where(x => x.Classificacao >= 5).ToList(), "Outros");
 
             stack.Children.Add(gItens);
 
