@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseSearchField;
 using Xamarin.Forms;
@@ -107,6 +108,15 @@ namespace HostAndroid
                 case ListView lista:
                     VisitarLista(lista, transparente, escreverTextos);
                     return;
+                case Syncfusion.SfChart.XForms.SfChart grafico:
+                    foreach (var serie in grafico.Series.OfType<Syncfusion.SfChart.XForms.XyDataSeries>())
+                        texto.AppendLine("gráfico " + Aspas(serie.Label) + ": " + string.Join(", ", (serie.ItemsSource ?? new object[0]).Cast<object>()
+                            .Select(p => Propriedade(p, serie.XBindingPath) + " " + p.GetType().GetProperty(serie.YBindingPath)?.GetValue(p))));
+                    return;
+                case Xamarin.Forms.Maps.Map mapa:
+                    foreach (var pino in mapa.Pins)
+                        texto.AppendLine("mapa: " + pino.Label + " — " + pino.Address);
+                    return;
                 case TableView tabela:
                     foreach (var secao in tabela.Root)
                     {
@@ -127,6 +137,8 @@ namespace HostAndroid
             }
             else if (escreverTextos && TextoDe(elemento) is string linha)
                 texto.AppendLine(linha);
+            else if (escreverTextos && elemento is Image figura && figura.Source is FileImageSource imagemArquivo)
+                texto.AppendLine("imagem " + imagemArquivo.File);
 
             // Texts side by side (a row of a grid, a horizontal stack) share one line.
             var filhos = ((IElementController)elemento).LogicalChildren;
@@ -176,12 +188,29 @@ namespace HostAndroid
             }
             else
             {
-                for (int i = 0; i < itens.Count; i++)
+                for (int i = 0, n = LinhasAvisadas(itens); i < n; i++)
                     VisitarLinha(lista, -1, i, itens[i], transparente);
             }
             if (lista.Footer is View rodape)
                 Visitar(rodape, transparente, escreverTextos);
         }
+
+        /// <summary>
+        /// The rows that Android's adapter knows of: their count when the list was first shown or
+        /// last announced a change (a new ItemsSource, or a source that notifies). Items put into
+        /// a plain list in place stay unseen.
+        /// </summary>
+        private static int LinhasAvisadas(ITemplatedItemsList<Cell> itens)
+        {
+            if (!Avisadas.TryGetValue(itens, out var contagem))
+            {
+                Avisadas.Add(itens, contagem = new[] { itens.Count });
+                itens.CollectionChanged += (o, e) => contagem[0] = itens.Count;
+            }
+            return contagem[0];
+        }
+
+        private static readonly ConditionalWeakTable<object, int[]> Avisadas = new ConditionalWeakTable<object, int[]>();
 
         /// <summary>
         /// A row is a control; the tappable views inside it follow it with their own numbers. The
@@ -208,9 +237,14 @@ namespace HostAndroid
             if (celula is TextCell textCell)
                 return new[] { textCell.Text, textCell.Detail }.Where(t => !string.IsNullOrWhiteSpace(t));
             if (celula is ViewCell viewCell && viewCell.View != null)
-                return Textos(viewCell.View);
+                return Textos(viewCell.View).Any() ? Textos(viewCell.View) : Imagens(viewCell.View);
             return Enumerable.Empty<string>();
         }
+
+        /// <summary>The pictures inside a view, for a row that shows pictures alone.</summary>
+        private static IEnumerable<string> Imagens(Element elemento) =>
+            (elemento is Image imagem && imagem.Source is FileImageSource arquivo ? new[] { "imagem " + arquivo.File } : Enumerable.Empty<string>())
+                .Concat(((IElementController)elemento).LogicalChildren.SelectMany(Imagens));
 
         /// <summary>The texts shown inside a view, in order.</summary>
         private static IEnumerable<string> Textos(Element elemento)

@@ -27,7 +27,6 @@ namespace Stubs
         /// <summary>Attendances and service requests, the file's own and those the app posts.</summary>
         public List<Registro> Registros { get; set; } = new List<Registro>();
         public List<Protocolo> Protocolos { get; set; } = new List<Protocolo>();
-        public int UltimoProtocolo { get; set; }
         /// <summary>Push server registrations (identifier AV_UC_{uc} and token).</summary>
         public List<Equipamento> Equipamentos { get; set; } = new List<Equipamento>();
         /// <summary>Web API push registrations, per UC and token.</summary>

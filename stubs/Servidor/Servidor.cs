@@ -134,18 +134,22 @@ namespace Stubs
                         return Erro("Login inválido.");
                     codigoUc = validos[0].Uc.CodigoUc;
                 }
-                // The app keys its stored protocols by Id and takes the highest as the last, so
-                // Ids keep growing even across restarts without a state file.
+                // The app shows an Id as M{number}/{yy} (Utils.FormatterProtocolo): the Id is the
+                // yearly number followed by the year's two digits. It keys its stored protocols by
+                // Id and takes the highest as the last, so Ids grow through the year, after those of
+                // the data file's history (the state file keeps them across restarts).
                 var agora = DateTime.Now;
+                var anual = dados.Protocolos.Where(p => p.Ano == agora.Year).Select(p => p.CodigoAtendWebAnual)
+                    .Concat(dados.Registros.Where(r => r.CodigoAtendWeb % 100 == agora.Year % 100).Select(r => r.CodigoAtendWeb / 100))
+                    .DefaultIfEmpty().Max() + 1;
                 var protocolo = new Protocolo
                 {
-                    Id = Math.Max(dados.UltimoProtocolo + 1, (int)(DateTime.UtcNow - new DateTime(2020, 1, 1)).TotalSeconds),
+                    Id = anual * 100 + agora.Year % 100,
                     Ano = agora.Year,
-                    CodigoAtendWebAnual = dados.Protocolos.Count(p => p.Ano == agora.Year) + 1,
+                    CodigoAtendWebAnual = anual,
                     CodigoUc = codigoUc,
                     DataProtocolo = agora
                 };
-                dados.UltimoProtocolo = protocolo.Id;
                 dados.Protocolos.Add(protocolo);
                 Salvar();
                 return Results.Json(new { AtendWeb = new { protocolo.Id, protocolo.Ano, protocolo.CodigoAtendWebAnual, OrigemAtendimento = 1, protocolo.DataProtocolo } });

@@ -18,11 +18,15 @@ namespace SeldavioE2ComercialAVMobile.Tests
         private readonly Processo processo = new Processo();
         private readonly dynamic aparelho;
 
-        public AppFixture(ServidorFixture servidor, string pastaDados = null, params string[] args)
+        public AppFixture(ServidorFixture servidor, string pastaDados = null, params string[] args) : this(servidor.Servidor, pastaDados, args)
+        {
+        }
+
+        public AppFixture(Stubs.Servidor servidor, string pastaDados = null, params string[] args)
         {
             PastaDados = pastaDados ?? Directory.CreateTempSubdirectory("seldavio-").FullName;
-            Environment.SetEnvironmentVariable("SELDAVIO_WEBAPI", servidor.Servidor.WebApiEndereco);
-            Environment.SetEnvironmentVariable("SELDAVIO_PUSHAPI", servidor.Servidor.ServidorPushApi);
+            Environment.SetEnvironmentVariable("SELDAVIO_WEBAPI", servidor.WebApiEndereco);
+            Environment.SetEnvironmentVariable("SELDAVIO_PUSHAPI", servidor.ServidorPushApi);
             var host = processo.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "HostAndroid.dll"));
             aparelho = Activator.CreateInstance(host.GetType("HostAndroid.Aparelho"));
             Tela = aparelho.Iniciar(new[] { "--dados", PastaDados }.Concat(args).ToArray());

@@ -143,6 +143,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoSolicitacoes
             {
                 CodigoAtendWeb = protocolo.CodigoAtendWeb,
                 NomeSituacao = protocolo.NomeSituacao,
+                NomeStatus = protocolo.NomeSituacao,
                 DataHora = protocolo.DataSol,
                 Requerente = protocolo.Requerente,
                 NomeServico = protocolo.NomeServico,

@@ -114,7 +114,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
                 Children = {
                     lbTitulo,
                     pickerQuantidade,
-                    UseListView
+                    UseListView,
+                    lbInfoRegistros
                 }
             };
 
@@ -184,9 +185,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
 
                 List<HistoricoAtendimentoWebMobileDTO> _lista = await new ProtocoloController().GetHistoricoAtendimento(quantidade);
                 UseListView.ItemsSource = _lista;
-                // With an empty result the list is hidden and lbInfoRegistros is meant to show
-                // instead. lbInfoRegistros is not added to this page's layout, so on this page the
-                // empty case only hides the list.
+                // With an empty result the list is hidden and lbInfoRegistros shows instead.
                 UseListView.IsVisible = _lista.Count > 0;
                 lbInfoRegistros.IsVisible = _lista.Count == 0;
             }
@@ -508,8 +507,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
 
                 List<ProtocoloWebMobileDTO> _lista = await new ProtocoloController().GetDadosProtocoloWebMobile(idAtendWeb);
                 listaHistorico.ItemsSource = _lista;
-                // Unlike the list page, lbInfoRegistros is part of this layout, so an empty
-                // protocol shows the message in place of the list.
+                // An empty protocol shows the message in place of the list.
                 listaHistorico.IsVisible = _lista.Count > 0;
                 lbInfoRegistros.IsVisible = _lista.Count == 0;
             }
