@@ -80,18 +80,20 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Dominio
         }
 
         /// <summary>
-        /// The login and the unit are looked up by the same code. The login is removed first, so a
-        /// failure on the unit leaves the login already gone.
+        /// The login and the unit are looked up by the same code; a missing one is skipped. The
+        /// login is removed first, so a failure on the unit leaves the login already gone.
         /// </summary>
         public void ExcluirUc(DadosAmbiente amb, int codigoUc)
         {
             var login = _repLogins.RecuperarPorId(amb, codigoUc);
 
-            _repLogins.Remover(amb, login);
+            if (login != null)
+                _repLogins.Remover(amb, login);
 
             var uc = _repUc.RecuperarPorId(amb, codigoUc);
 
-            _repUc.Remover(amb, uc);
+            if (uc != null)
+                _repUc.Remover(amb, uc);
 
         }
 

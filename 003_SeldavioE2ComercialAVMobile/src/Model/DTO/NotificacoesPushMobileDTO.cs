@@ -19,10 +19,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Model.DTO
         public string DadosAdicionais { get; set; }
         public DateTime DataCriacao { get; set; }
 
-        /// <summary>
-        /// Has a private setter and nothing in this class assigns it, so from here it stays null.
-        /// </summary>
-        public string MaisDetalhes { get; private set; }
+        public string MaisDetalhes { get; set; }
 
     }
 }

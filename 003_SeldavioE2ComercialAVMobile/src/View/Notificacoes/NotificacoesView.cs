@@ -167,7 +167,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Notificacoes
                 else
                     listaNotificacoes.AddRange(listaRetorno);
 
-                listViewNotificacoes.ItemsSource = listaNotificacoes;
+                // A copy, so the list view sees a new source and shows the added page.
+                listViewNotificacoes.ItemsSource = listaNotificacoes.ToList();
             }
 
             catch (Exception ex)
