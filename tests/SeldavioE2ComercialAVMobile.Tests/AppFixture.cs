@@ -46,6 +46,28 @@ namespace SeldavioE2ComercialAVMobile.Tests
 
         public string Executar(string comando) => Tela = aparelho.Executar(comando);
 
+        /// <summary>
+        /// Starts the app and logs in: TelaInicial → "Sou cliente" → LoginView (login type 1: UC,
+        /// digit and password) → "Entrar", the customer home.
+        /// </summary>
+        public static AppFixture Entrar(ServidorFixture servidor, string uc = "10001", string digito = "3", string senha = "maria123")
+        {
+            var app = new AppFixture(servidor);
+            app.TapTexto("Sou cliente");
+            app.Digitar(uc, digito, senha);
+            Assert.Equal("HomeMainPageView", app.PaginaAtual);
+            return app;
+        }
+
+        /// <summary>Fills LoginView's UC, digit and password and taps "Entrar".</summary>
+        public void Digitar(string uc, string digito, string senha)
+        {
+            TypeTexto("campo \"UC\"", uc);
+            TypeTexto("campo \"Dígito\"", digito);
+            TypeTexto("campo \"Senha\"", senha);
+            TapTexto("botão: Entrar");
+        }
+
         /// <summary>Taps the first control whose line holds the text.</summary>
         public string TapTexto(string texto) => Executar("tap " + Numero(texto));
 

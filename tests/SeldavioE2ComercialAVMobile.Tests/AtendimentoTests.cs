@@ -19,18 +19,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
             servidor.Servidor.TipoLogin = 1;
         }
 
-        /// <summary>"Sou cliente" with the UC, digit and password: the customer home.</summary>
-        private AppFixture Entrar(string uc, string digito, string senha = "maria123")
-        {
-            var app = new AppFixture(servidor);
-            app.TapTexto("Sou cliente");
-            app.TypeTexto("UC", uc);
-            app.TypeTexto("Dígito", digito);
-            app.TypeTexto("Senha", senha);
-            app.TapTexto("Entrar");
-            Assert.Equal("HomeMainPageView", app.PaginaAtual);
-            return app;
-        }
+        private AppFixture Entrar(string uc, string digito, string senha = "maria123") => AppFixture.Entrar(servidor, uc, digito, senha);
 
         /// <summary>
         /// The customer's tile lists the outage on the UC's street, with region and district named

@@ -30,22 +30,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
             return string.Join(" ", dados.Equipamentos.Where(e => e.Token == token).Select(e => e.Identificador)) + " | " + string.Join(" ", dados.UcsPush.Where(e => e.Token == token).Select(e => e.CodigoUc));
         }
 
-        /// <summary>TelaInicial → "Sou cliente" → LoginView (UC, dígito and senha) → "Entrar": UC 10001.</summary>
-        private AppFixture Entrar()
-        {
-            var app = new AppFixture(servidor);
-            app.TapTexto("Sou cliente");
-            Digitar(app, "10001", "3", "maria123");
-            return app;
-        }
-
-        private static void Digitar(AppFixture app, string uc, string digito, string senha)
-        {
-            app.TypeTexto("campo \"UC\"", uc);
-            app.TypeTexto("campo \"Dígito\"", digito);
-            app.TypeTexto("campo \"Senha\"", senha);
-            app.TapTexto("botão: Entrar");
-        }
+        private AppFixture Entrar() => AppFixture.Entrar(servidor);
 
         [Fact]
         public void Login_UcDigitoESenha()
@@ -55,7 +40,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
 
             Assert.Contains("ALERTA ATENÇÃO: É necessário informar a UC.", app.TapTexto("botão: Entrar"));
             app.Executar("answer 1");
-            Digitar(app, "10001", "3", "errada");
+            app.Digitar("10001", "3", "errada");
             Assert.Contains("ALERTA ATENÇÃO: Login inválido.", app.Tela);
             app.Executar("answer 1");
             app.TypeTexto("campo \"Senha\"", "maria123");
@@ -93,7 +78,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
             app.Executar("menu");
             app.TapTexto("Sair");
             app.TapTexto("Sou cliente");
-            Digitar(app, "20002", "9", "ana123");
+            app.Digitar("20002", "9", "ana123");
             Assert.Contains("Olá ANA BEATRIZ LIMA", app.Tela);
         }
 
@@ -139,7 +124,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
             app.TapTexto("Gerenciar UCs");
             app.TapTexto("barra: Novo");
             app.TypeTexto("Apelido", "Padaria");
-            Digitar(app, "20001", "5", "padaria123");
+            app.Digitar("20001", "5", "padaria123");
 
             Assert.Equal("SelecaoUcView", app.PaginaAtual);
             app.TapTexto("linha: Padaria — UC: 20001");

@@ -271,18 +271,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
             }
         }
 
-        /// <summary>Starts the app afresh and logs in with the UC (login type 1: UC, digit and password).</summary>
-        private AppFixture Entrar(string uc = "10001", string digito = "3")
-        {
-            var app = new AppFixture(servidor);
-            app.TapTexto("Sou cliente");
-            app.TypeTexto("\"UC\"", uc);
-            app.TypeTexto("Dígito", digito);
-            app.TypeTexto("Senha", "maria123");
-            app.TapTexto("Entrar");
-            Assert.Equal("HomeMainPageView", app.PaginaAtual);
-            return app;
-        }
+        private AppFixture Entrar(string uc = "10001", string digito = "3") => AppFixture.Entrar(servidor, uc, digito);
 
         private AppFixture AbrirDadosCadastrais()
         {
