@@ -155,7 +155,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             try
             {
                 // The login type is looked up first when there is no authorization yet or its type
-                // is NaoInformado, so LoginView opens with a known login type.
+                // is Nenhum, so LoginView opens with a known login type.
                 if (VariaveisAmbiente.Authorization == null || VariaveisAmbiente.Authorization.TipoLogin == TipoLogin.Nenhum)
                     await new AutenticacaoController().BuscaTipoLogin();
 
