@@ -73,6 +73,8 @@ namespace HostAndroid
 
         internal string ArquivoPreferencias => Path.Combine(PastaDados, "preferencias.json");
 
+        private string ArquivoPermissoes => Path.Combine(PastaDados, "permissoes.txt");
+
         /// <summary>
         /// Starts the platform and the app, as Android starts MainActivity, and returns the first
         /// screen. Arguments: --dados folder (else SELDAVIO_DADOS, else a folder in the temporary
@@ -166,6 +168,7 @@ namespace HostAndroid
         {
             Encerrar("fim");
             ToastNotificatorImplementation.Notified -= Notificado;
+            Android.Support.V4.App.ActivityCompat.PermissionRequested -= PermissaoPedida;
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
             if (Atual == this)
@@ -182,7 +185,11 @@ namespace HostAndroid
             var pessoal = Directory.CreateDirectory(Path.Combine(PastaDados, "pessoal")).FullName;
             Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", pessoal);
             Android.App.Application.Context.ExternalFilesDirPath = Path.Combine(PastaDados, "externo");
+            // Android keeps the permissions granted to the app until it is uninstalled.
             Android.Content.Context.GrantedPermissions.Clear();
+            if (File.Exists(ArquivoPermissoes))
+                Android.Content.Context.GrantedPermissions.UnionWith(File.ReadAllLines(ArquivoPermissoes));
+            Android.Support.V4.App.ActivityCompat.PermissionRequested += PermissaoPedida;
 
             DependencyService.Register<IParameterHandler, Preferencias>();
             DependencyService.Register<IClipboardService, AreaTransferencia>();
@@ -232,6 +239,13 @@ namespace HostAndroid
         }
 
         private void Notificado(ToastNotificationType tipo, string titulo, string texto) => Avisar("toast " + titulo + ": " + texto);
+
+        /// <summary>The system asked the user, who granted the permission: the screen says so.</summary>
+        private void PermissaoPedida(string permissao)
+        {
+            File.AppendAllLines(ArquivoPermissoes, new[] { permissao });
+            Avisar("permissão pedida e concedida: " + permissao);
+        }
 
         private static string Argumento(string[] args, string nome)
         {

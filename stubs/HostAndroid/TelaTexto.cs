@@ -137,8 +137,6 @@ namespace HostAndroid
             }
             else if (escreverTextos && TextoDe(elemento) is string linha)
                 texto.AppendLine(linha);
-            else if (escreverTextos && elemento is Image figura && figura.Source is FileImageSource imagemArquivo)
-                texto.AppendLine("imagem " + imagemArquivo.File);
 
             // Texts side by side (a row of a grid, a horizontal stack) share one line.
             var filhos = ((IElementController)elemento).LogicalChildren;
@@ -237,19 +235,17 @@ namespace HostAndroid
             if (celula is TextCell textCell)
                 return new[] { textCell.Text, textCell.Detail }.Where(t => !string.IsNullOrWhiteSpace(t));
             if (celula is ViewCell viewCell && viewCell.View != null)
-                return Textos(viewCell.View).Any() ? Textos(viewCell.View) : Imagens(viewCell.View);
+                return Textos(viewCell.View);
             return Enumerable.Empty<string>();
         }
 
-        /// <summary>The pictures inside a view, for a row that shows pictures alone.</summary>
-        private static IEnumerable<string> Imagens(Element elemento) =>
-            (elemento is Image imagem && imagem.Source is FileImageSource arquivo ? new[] { "imagem " + arquivo.File } : Enumerable.Empty<string>())
-                .Concat(((IElementController)elemento).LogicalChildren.SelectMany(Imagens));
-
-        /// <summary>The texts shown inside a view, in order.</summary>
+        /// <summary>
+        /// The texts and pictures shown inside a view, in order; a tappable picture is left to
+        /// its own numbered line.
+        /// </summary>
         private static IEnumerable<string> Textos(Element elemento)
         {
-            if (elemento is VisualElement visual && !visual.IsVisible)
+            if (elemento is VisualElement visual && !visual.IsVisible || elemento is Image imagem && Tocavel(imagem))
                 yield break;
             var proprio = TextoDe(elemento);
             if (proprio != null)
@@ -259,9 +255,12 @@ namespace HostAndroid
                     yield return t;
         }
 
+        /// <summary>A text's line, or a picture's ("imagem Name"); null for anything else.</summary>
         private static string TextoDe(Element elemento)
         {
             string t = null;
+            if (elemento is Image imagem && imagem.Source is FileImageSource arquivo)
+                return "imagem " + arquivo.File;
             if (elemento is Label label)
                 t = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
             else if (elemento is Button botao)

@@ -106,7 +106,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
 
             app.TapTexto("botão: Entrar");
             Assert.Equal("SelecaoUcView", app.PaginaAtual);
-            Assert.Equal(3, Regex.Matches(app.Tela, "linha: 1000").Count);
+            Assert.Equal(3, Regex.Matches(app.Tela, "linha: .* — UC: 1000").Count);
             app.TapTexto("UC: 10002");
 
             Assert.Contains("HomeMainPageView: 10002 ==", app.Tela);
@@ -127,11 +127,11 @@ namespace SeldavioE2ComercialAVMobile.Tests
             app.Digitar("20001", "5", "padaria123");
 
             Assert.Equal("SelecaoUcView", app.PaginaAtual);
-            app.TapTexto("linha: Padaria — UC: 20001");
+            app.TapTexto("Padaria — UC: 20001");
             Assert.Contains("HomeMainPageView: Padaria ==", app.Tela);
             Assert.Contains("Olá PADARIA PÃO QUENTE LTDA", app.Tela);
             app.Executar("menu");
-            app.TapTexto("linha: 10001");
+            app.TapTexto("— 10001");
             Assert.Contains("HomeMainPageView: 10001 ==", app.Tela);
         }
 

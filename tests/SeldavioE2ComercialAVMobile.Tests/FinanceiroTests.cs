@@ -1,8 +1,11 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using Stubs;
 
 namespace SeldavioE2ComercialAVMobile.Tests
 {
@@ -28,7 +31,8 @@ namespace SeldavioE2ComercialAVMobile.Tests
             string pasta;
             using (var app = Entrar())
             {
-                Assert.Contains("[4] 2 — Débitos", app.Tela);
+                Assert.Contains("[4] imagem ImgHomeDebitos — 2 — Débitos", app.Tela);
+                Assert.DoesNotContain("iconeAlertTile", app.Tela);
                 Assert.Matches(@"\d\d:\d\d - \d\d:\d\d — Desligamentos programados", app.Tela);
                 Assert.Contains("imagem ImgNotificacaoPendente", app.Tela);
                 app.Executar("page 2");
@@ -42,6 +46,8 @@ namespace SeldavioE2ComercialAVMobile.Tests
                 foreach (var texto in new[] { "2 — Débitos", "— Desligamentos programados", "R$ 251,38 — Última fatura", "Leitura kWh atual 20.270", "Próxima leitura", "ImgNotificacaoPendente" })
                     Assert.Contains(texto, app.Tela);
             }
+            using (var app = Entrar("10003", "1"))
+                Assert.Contains("imagem iconeAlertTile — Falta de energia", app.Tela);
         }
 
         [Fact]
@@ -165,15 +171,28 @@ namespace SeldavioE2ComercialAVMobile.Tests
             Assert.Contains("abre o navegador em http://www.aneel.gov.br/bandeiras-tarifarias", app.TapTexto("Mais informações"));
         }
 
+        /// <summary>
+        /// The twelve months from the current one, each under its own month, also where reading day
+        /// 31 falls on a Sunday and the reading moves into the next month.
+        /// </summary>
         [Fact]
-        public void CalendarioLeitura_MostraAsLeiturasDoAno()
+        public void CalendarioLeitura_MostraAsProximasLeituras()
         {
-            using var app = Entrar();
+            var dados = JsonNode.Parse(File.ReadAllText(Servidor.ArquivoDadosPadrao));
+            dados["Ucs"][0]["DiaLeitura"] = 31;
+            var arquivo = Path.Combine(Directory.CreateTempSubdirectory("seldavio-").FullName, "dados.json");
+            File.WriteAllText(arquivo, dados.ToJsonString());
+            using var dia31 = Servidor.Iniciar("http://127.0.0.1:0", arquivo);
+            using var app = new AppFixture(dia31);
+            app.TapTexto("Sou cliente");
+            app.Digitar("10001", "3", "maria123");
             app.Executar("page 3");
             app.TapTexto("Calendário de leitura");
+
             Assert.Equal("CalendarioLeituraView", app.PaginaAtual);
-            Assert.Equal(12, Regex.Matches(app.Tela, @"linha: \d\d/\d{4} — \d\d/\d\d/\d{4} — \d\d/\d\d/\d{4}").Count);
-            Assert.Contains($"linha: {DateTime.Today.Month:00}/{DateTime.Today.Year} — ", app.Tela);
+            var mes = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+            Assert.Equal(Enumerable.Range(0, 12).Select(i => mes.AddMonths(i).ToString("MM/yyyy", CultureInfo.InvariantCulture)),
+                Regex.Matches(app.Tela, @"linha: (\d\d/\d{4}) — \d\d/\d\d/\d{4} — \d\d/\d\d/\d{4}").Select(m => m.Groups[1].Value));
         }
 
         /// <summary>

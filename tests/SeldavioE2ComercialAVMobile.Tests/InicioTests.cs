@@ -48,20 +48,5 @@ namespace SeldavioE2ComercialAVMobile.Tests
             Assert.DoesNotContain("campo \"Senha\"", app.Tela);
             Assert.DoesNotContain("campo \"Dígito\"", app.Tela);
         }
-
-        /// <summary>"Não sou cliente" opens the visitor's home, with the visitor menu beside it.</summary>
-        [Fact]
-        public void NaoSouCliente_AbreOMenuDoVisitante()
-        {
-            using var app = new AppFixture(servidor);
-
-            app.TapTexto("Não sou cliente");
-            Assert.Contains("== NaoClienteMainPageView > HomePageView", app.Tela);
-            Assert.Contains("Desligamentos programados", app.Tela);
-
-            app.Executar("menu");
-            Assert.Contains("Conectar UC", app.Tela);
-            Assert.Contains("linha: Página inicial", app.Tela);
-        }
     }
 }

@@ -3,7 +3,8 @@
 // The host sets the external files folder with Application.Context.ExternalFilesDirPath (until
 // then GetExternalFilesDir returns null, as when external storage is unavailable), and may grant
 // permissions ahead by adding them to Context.GrantedPermissions; a permission request is granted,
-// as if the user accepted it.
+// as if the user accepted it, and raises ActivityCompat.PermissionRequested.
+using System;
 using System.Collections.Generic;
 
 namespace Java.IO
@@ -91,6 +92,11 @@ namespace Android.Support.V4.App
     public static class ActivityCompat
     {
         /// <summary>
+        /// Raised for each permission the app asks the user for, once it is granted.
+        /// </summary>
+        public static event Action<string> PermissionRequested;
+
+        /// <summary>
         /// True only after the user denied the permission; the stand-in user never denies.
         /// </summary>
         public static bool ShouldShowRequestPermissionRationale(Activity activity, string permission)
@@ -104,7 +110,10 @@ namespace Android.Support.V4.App
         public static void RequestPermissions(Activity activity, string[] permissions, int requestCode)
         {
             foreach (var permission in permissions)
+            {
                 Context.GrantedPermissions.Add(permission);
+                PermissionRequested?.Invoke(permission);
+            }
         }
     }
 }

@@ -458,7 +458,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Home
 
             // Verificando o endereço de Email
             var objDadosCadastrau = objController.BuscaDadosCadastraisUC(VariaveisAmbiente.UCLogada.Uc.CodigoUc);
-            objDadosCadastrau.Email = objDadosCadastrau.Email.Trim();
+            objDadosCadastrau.Email = objDadosCadastrau.Email?.Trim();
 
             await App.MainPageView.OpenInNavigation(new EnvioFaturaEmailView(objDadosCadastrau), false);
         }
