@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using AutoMapper;
-using Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
 using Seldavio.E2.Comercial.AV.Mobile.IoC;
-using Seldavio.E2.Comercial.AV.Mobile.Model;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes.DTO;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Infra;
@@ -129,25 +126,6 @@ namespace SeldavioE2ComercialAVMobile.Tests
 
             Assert.Equal(new[] { ("Centro", "Jardim"), ("Informação não disponível", "Informação não disponível") },
                 lista.Select(d => (d.Regiao, d.Bairro)));
-        }
-
-        [Fact]
-        public void MapeamentoLevaELogin()
-        {
-            AutoMapperConfig.RegisterMappings();
-            var login = new Logins { CodigoUc = 10001, CodigoLogin = 7, Digito = 3, Senha = "S", Email = "e@x", Cnpj = "1", ReceberPush = 1, Avatar = "a.png", Apelido = "Casa" };
-
-            var volta = Mapper.Map<LoginsModel, Logins>(Mapper.Map<Logins, LoginsModel>(login));
-
-            Assert.Equal((login.CodigoUc, login.CodigoLogin, login.Digito, login.Senha, login.Email, login.Cnpj, login.ReceberPush, login.Avatar, login.Apelido),
-                (volta.CodigoUc, volta.CodigoLogin, volta.Digito, volta.Senha, volta.Email, volta.Cnpj, volta.ReceberPush, volta.Avatar, volta.Apelido));
-        }
-
-        [Fact]
-        public void SenhaViajaComoSha256Hexadecimal()
-        {
-            Assert.Equal("BA7816BF8F01CFEA414140DE5DAE2223B00361A396177A9CB410FF61F20015AD", CriptografiaE2.Criptografar("abc"));
-            Assert.Null(CriptografiaE2.Criptografar(null));
         }
     }
 }

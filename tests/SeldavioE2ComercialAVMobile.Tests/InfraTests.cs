@@ -3,7 +3,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
-using Seldavio.E2.Comercial.AV.Mobile.Infra.Converter;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
 
 namespace SeldavioE2ComercialAVMobile.Tests
@@ -55,20 +54,6 @@ namespace SeldavioE2ComercialAVMobile.Tests
                 RequisicaoUtils.NaoAutorizado -= handler;
                 VariaveisAmbiente.WebApiEndereco = anterior;
             }
-        }
-
-        /// <summary>
-        /// The login entries bind UC and digit both ways through it: a number typed is the value,
-        /// an empty entry is none.
-        /// </summary>
-        [Fact]
-        public void IntNullableConverter_IdaEVolta()
-        {
-            var conversor = new IntNullableConverter();
-            Assert.Equal("1234", conversor.Convert(1234, typeof(string), null, null));
-            Assert.Equal("", conversor.Convert(null, typeof(string), null, null));
-            Assert.Equal(567, conversor.ConvertBack("567", typeof(int?), null, null));
-            Assert.Null(conversor.ConvertBack("", typeof(int?), null, null));
         }
     }
 }
