@@ -198,8 +198,7 @@ namespace Stubs
             api.MapGet("UcConsumidor/GetUcPossuiLeituraKvarh", (HttpRequest r) => ComUc(r, "iduc", uc => uc.Reativa));
             api.MapGet("CalendarioLeitura/GetCalendarioLeituraPorUc", (HttpRequest r) => ComUc(r, "codigoUc", uc =>
                 Enumerable.Range(0, 12).Select(i => new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(i))
-                    .Select(m => (Mes: m, Leitura: Conta.DataLeitura(uc, m)))
-                    .Select(x => new { CompetenciaStr = Conta.MesAno(x.Mes), LeituraStr = Conta.Data(x.Leitura), ApresentacaoStr = Conta.Data(x.Leitura.AddDays(2)) })));
+                    .Select(m => new { CompetenciaStr = Conta.MesAno(m), LeituraStr = Conta.Data(Conta.DataLeitura(uc, m)), ApresentacaoStr = Conta.Data(Conta.DataLeitura(uc, m).AddDays(2)) })));
             api.MapGet("DesligamentosProgramados/GetDesligProgramadoMobile", (HttpRequest r) =>
             {
                 var rua = dados.Ucs.FirstOrDefault(u => u.CodigoUc == Numero(r, "codigoUc"))?.CodigoRua;

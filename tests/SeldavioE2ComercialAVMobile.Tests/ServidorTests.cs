@@ -44,8 +44,8 @@ namespace SeldavioE2ComercialAVMobile.Tests
             Mapper.Reset();
         }
 
-        /// <summary>LoginView's Entrar, then MainPageView.SelecionarUC for the UC it returns.</summary>
-        private static async Task<InserirLoginUcDtoModel> Entrar(InfoLogin login)
+        /// <summary>LoginView's Entrar, then the new protocol that MainPageView.SelecionarUC asks for.</summary>
+        private static async Task Entrar(InfoLogin login)
         {
             var autenticacao = new AutenticacaoController();
             await autenticacao.BuscaTipoLogin();
@@ -55,10 +55,6 @@ namespace SeldavioE2ComercialAVMobile.Tests
 
             await autenticacao.AtualizaDadosAutenticacao(null, logado.Login.CodigoUc);
             await new ProtocoloController().GetProtocolo(true);
-            new UCController().SetaUltimaUCLogada(logado.Login.CodigoUc);
-            VariaveisAmbiente.UCLogada = new UCController().BuscaDadosUCLogins(logado.Login.CodigoUc);
-            VariaveisAmbiente.DashboardInfo = await new DashboardController().GetDashboard();
-            return logado;
         }
 
         /// <summary>
