@@ -106,12 +106,11 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Aplicacao
         }
 
         /// <summary>
-        /// Returns the Cnpj of the first login that has one. If no login has a non-null Cnpj,
-        /// FirstOrDefault yields null and reading .Cnpj throws NullReferenceException.
+        /// Returns the Cnpj of the first login that has one, or null when no login has one.
         /// </summary>
         public string RecuperarCnpj(DadosAmbiente amb)
         {
-            return GetRepositorio().RecuperarTodos(amb).Where(p => p.Cnpj != null).FirstOrDefault().Cnpj;
+            return GetRepositorio().RecuperarTodos(amb).Where(p => p.Cnpj != null).FirstOrDefault()?.Cnpj;
         }
     }
 }

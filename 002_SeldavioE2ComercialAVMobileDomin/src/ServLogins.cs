@@ -40,7 +40,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Dominio
                 throw new Exception("Dados de Uc inconsistentes!");
             } 
 
-            base.Inserir(amb, inserir.Login);
+            Inserir(amb, inserir.Login);
             _repUc.Inserir(amb, inserir.Uc);
 
         }
