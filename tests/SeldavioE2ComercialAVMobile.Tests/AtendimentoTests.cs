@@ -21,6 +21,9 @@ namespace SeldavioE2ComercialAVMobile.Tests
 
         private AppFixture Entrar(string uc, string digito, string senha = "maria123") => AppFixture.Entrar(servidor, uc, digito, senha);
 
+        /// <summary>The server with UC 10001 (Maria, digit 3) holding no e-mail.</summary>
+        private static Servidor SemEmail() => ServidorFixture.ComDados(dados => dados["Ucs"][0]["Email"] = null);
+
         /// <summary>
         /// The customer's tile lists the outage on the UC's street, with region and district named
         /// from the local tables; the street filter narrows the streets; "Visualizar todos" loads
@@ -49,11 +52,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
         [Fact]
         public void Desligamentos_VisitanteSemNenhum()
         {
-            var dados = JsonNode.Parse(File.ReadAllText(Servidor.ArquivoDadosPadrao));
-            dados["Desligamentos"] = new JsonArray();
-            var arquivo = Path.Combine(Directory.CreateTempSubdirectory("seldavio-").FullName, "dados.json");
-            File.WriteAllText(arquivo, dados.ToJsonString());
-            using var semDesligamentos = Servidor.Iniciar("http://127.0.0.1:0", arquivo);
+            using var semDesligamentos = ServidorFixture.ComDados(dados => dados["Desligamentos"] = new JsonArray());
             using var app = new AppFixture(semDesligamentos);
 
             app.TapTexto("Não sou cliente");
@@ -98,6 +97,14 @@ namespace SeldavioE2ComercialAVMobile.Tests
             app.TapTexto("Consultar serviços");
             Assert.Contains("Em andamento — Requerente: — Maria Aparecida Souza - Ateliê — Iniciado em: — ", app.Tela);
             Assert.Contains("Descrição: — Caiu o poste - Avenida Brasil, 1500", app.Tela);
+
+            using var semEmail = SemEmail();
+            using var semEmailApp = new AppFixture(semEmail);
+            semEmailApp.TapTexto("Sou cliente");
+            semEmailApp.Digitar("10001", "3", "maria123");
+            semEmailApp.TapTexto("Falta de energia");
+            Assert.Equal("InformarFaltaEnergiaView", semEmailApp.PaginaAtual);
+            Assert.Contains("campo \"E-mail\": \"\"", semEmailApp.Tela);
         }
 
         /// <summary>The city halls in charge of public lighting: the search narrows them; a phone calls.</summary>
@@ -181,6 +188,19 @@ namespace SeldavioE2ComercialAVMobile.Tests
             foreach (var (opcao, tipo) in formularios)
                 Assert.Contains($"M{barra.Groups[1]}/{barra.Groups[2]} — Recebido — Requerente: — Padaria Pão Quente Ltda — Serviço: — {tipo} — Descrição: — "
                     + (tipo == "Reclamação" ? "Tarifa: " : "") + opcao + " da padaria", app.Tela);
+
+            using var semEmail = SemEmail();
+            using var semEmailApp = new AppFixture(semEmail);
+            semEmailApp.TapTexto("Sou cliente");
+            semEmailApp.Digitar("10001", "3", "maria123");
+            semEmailApp.Executar("page 3");
+            semEmailApp.TapTexto("Fale conosco");
+            foreach (var (opcao, _) in formularios)
+            {
+                semEmailApp.TapTexto(opcao);
+                Assert.Contains("campo \"E-mail\": \"\"", semEmailApp.Tela);
+                semEmailApp.Executar("back");
+            }
         }
 
         /// <summary>

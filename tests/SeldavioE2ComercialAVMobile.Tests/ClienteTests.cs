@@ -62,15 +62,16 @@ namespace SeldavioE2ComercialAVMobile.Tests
             using var app = new AppFixture(servidor);
             app.TapTexto("Sou cliente");
             app.TapTexto("Quero me cadastrar");
-            var campos = new[] { "20002", "9", "Ana Beatriz Lima", "ana@example.com", "ana@example.com", null, "11144477735", "ana123", "outra", "Loja" };
+            var campos = new[] { "20002", "9", "Ana Beatriz Lima", "ana@example.com", "ana@example.com", null, "11144477735", null, "ana123", "outra", "Loja" };
             for (int i = 0; i < campos.Length; i++)
                 if (campos[i] != null)
                     app.Executar($"type {i + 1} {campos[i]}");
+            Assert.Contains("Data de nascimento\n[8] data: 15/03/1990", app.Executar("date 8 15/03/1990"));
             app.TapTexto("imagem ImgAvatarResidencia");
             app.TapTexto("ImgAvatarComercio");
             Assert.Contains("ALERTA ATENÇÃO: As senhas não conferem.", app.TapTexto("Efetuar cadastro"));
             app.Executar("answer 1");
-            app.Executar("type 9 ana123");
+            app.Executar("type 10 ana123");
 
             Assert.Contains("Dados cadastrados com sucesso.", app.TapTexto("Efetuar cadastro"));
             Assert.Contains("== MainPageView > HomePageView > HomeMainPageView: Loja ==", app.Executar("answer 1"));
@@ -110,6 +111,17 @@ namespace SeldavioE2ComercialAVMobile.Tests
             app.TapTexto("UC: 10002");
 
             Assert.Contains("HomeMainPageView: 10002 ==", app.Tela);
+
+            // An e-mail with "+" reaches the protocol request escaped as well.
+            using var comMais = ServidorFixture.ComDados(dados => dados["Logins"][0]["Email"] = "maria+casa@example.com");
+            comMais.TipoLogin = 7;
+            using var appMais = new AppFixture(comMais);
+            appMais.TapTexto("Sou cliente");
+            appMais.TypeTexto("E-mail", "maria+casa@example.com");
+            appMais.TypeTexto("Senha", "maria123");
+            appMais.TapTexto("botão: Entrar");
+            appMais.TapTexto("UC: 10002");
+            Assert.Contains("HomeMainPageView: 10002 ==", appMais.Tela);
         }
 
         /// <summary>
@@ -200,6 +212,15 @@ namespace SeldavioE2ComercialAVMobile.Tests
             app.Executar("menu");
             app.TapTexto("Página inicial");
             Assert.Equal("TelaInicialView", app.PaginaAtual);
+
+            // With no server, "Conectar UC" says so and the app goes on.
+            var fora = Servidor.Iniciar("http://127.0.0.1:0");
+            using var semRede = new AppFixture(fora);
+            semRede.TapTexto("Não sou cliente");
+            semRede.Executar("menu");
+            fora.Dispose();
+            Assert.Contains("ALERTA ATENÇÃO:", semRede.TapTexto("Conectar UC"));
+            Assert.False(semRede.Encerrado);
         }
 
         /// <summary>

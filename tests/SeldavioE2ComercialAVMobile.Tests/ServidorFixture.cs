@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Text.Json.Nodes;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
 using Stubs;
 
@@ -17,6 +19,16 @@ namespace SeldavioE2ComercialAVMobile.Tests
         {
             VariaveisAmbiente.WebApiEndereco = Servidor.WebApiEndereco;
             VariaveisAmbiente.ServidorPushApi = Servidor.ServidorPushApi;
+        }
+
+        /// <summary>A server of its own, on a copy of the data file changed by mudar.</summary>
+        public static Servidor ComDados(Action<JsonNode> mudar)
+        {
+            var dados = JsonNode.Parse(File.ReadAllText(Servidor.ArquivoDadosPadrao));
+            mudar(dados);
+            var arquivo = Path.Combine(Directory.CreateTempSubdirectory("seldavio-").FullName, "dados.json");
+            File.WriteAllText(arquivo, dados.ToJsonString());
+            return Servidor.Iniciar("http://127.0.0.1:0", arquivo);
         }
 
         public void Dispose() => Servidor.Dispose();

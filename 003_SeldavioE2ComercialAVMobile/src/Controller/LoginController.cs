@@ -52,8 +52,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
                         PushController pushController = new PushController();
                         if (login.ReceberPush == 1)
                         {
-                            await pushController.Registrar(login.CodigoUc);
-                            login.PushConfigurado = true;
+                            login.PushConfigurado = await pushController.Registrar(login.CodigoUc);
                         }
                         else
                         {

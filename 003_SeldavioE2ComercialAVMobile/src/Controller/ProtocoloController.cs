@@ -24,7 +24,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
                 String umail = (VariaveisAmbiente.Authorization.Email == null) ? "" : VariaveisAmbiente.Authorization.Email;
 
                 result = $"?uc={VariaveisAmbiente.Authorization.IdUC}&digito={VariaveisAmbiente.Authorization.Digito}" +
-                    $"&senha={VariaveisAmbiente.Authorization.Senha}&cpfCnpj={VariaveisAmbiente.Authorization.CPFCNPJ}&email={umail.Replace("@","%40")}";
+                    $"&senha={Uri.EscapeDataString(VariaveisAmbiente.Authorization.Senha ?? "")}&cpfCnpj={Uri.EscapeDataString(VariaveisAmbiente.Authorization.CPFCNPJ ?? "")}&email={Uri.EscapeDataString(umail)}";
             }
 
             return result;
@@ -161,7 +161,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
         private String montaParamsHistoricoAtendimento(int quantidade)
         {
             string result;
-            string idAtend = VariaveisAmbiente.Authorization.AtendWeb.Id.ToString();
+            string idAtend = VariaveisAmbiente.Authorization?.AtendWeb?.Id.ToString();
 
             if (VariaveisAmbiente.Authorization == null || !VariaveisAmbiente.Authorization.IdUC.HasValue)
                 result = $"?idatendWebConf={idAtend}&iducConf={null}&iduc={null}&idconsumidor={null}&qtdeAtendimento={quantidade}";

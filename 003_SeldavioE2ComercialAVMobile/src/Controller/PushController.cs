@@ -84,7 +84,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
 
         /// <summary>
         /// Only logins not yet configured are registered, so calling this again skips the ones
-        /// already done.
+        /// already done. A login is marked configured only when its registration was sent.
         /// </summary>
         public async Task RegistrarTodos()
         {
@@ -93,20 +93,19 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
 
             foreach (Logins login in logins)
             {
-                await Registrar(login.CodigoUc);
-                login.PushConfigurado = true;
+                login.PushConfigurado = await Registrar(login.CodigoUc);
                 await loginController.SalvarLogin(login);
             }
         }
 
         /// <summary>
-        /// With no device token yet this returns true without registering, yet RegistrarTodos still
-        /// marks the login as configured.
+        /// With no device token yet this returns false without registering, so the login stays
+        /// unconfigured and is registered once a token exists.
         /// </summary>
         public async Task<bool> Registrar(int _idUc)
         {
             string token = DependencyService.Get<IPushNotificationService>().GetDeviceToken();
-            if (string.IsNullOrEmpty(token)) return true;
+            if (string.IsNullOrEmpty(token)) return false;
 
             InserirEquipamentoDTO dto = new InserirEquipamentoDTO()
             {
@@ -122,13 +121,13 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
         }
 
         /// <summary>
-        /// Sends the old and new token for each login taken from the not-yet-configured list,
-        /// posting to the same endpoint used for insertion.
+        /// Sends the old and new token for each login registered with push, posting to the same
+        /// endpoint used for insertion.
         /// </summary>
         public async Task<bool> AlterarToken(string tokenAtual, string novoToken)
         {
             LoginController loginController = new LoginController();
-            List<Logins> logins = loginController.GetListaLoginsSemPushConfigurado();
+            List<Logins> logins = loginController.GetListaLoginsComPush();
 
             foreach (Logins login in logins)
             {

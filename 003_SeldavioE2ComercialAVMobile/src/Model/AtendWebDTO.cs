@@ -35,10 +35,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Model
         }
 
         /// <summary>
-        /// Recomputed on every read by a new controller. The getter itself takes no input from this
-        /// instance's Ano or CodigoAtendWebAnual.
+        /// Recomputed on every read from this instance's Ano and CodigoAtendWebAnual.
         /// </summary>
-        public string ProtocoloFormatado => new ProtocoloController().GetProtocoloFormatado();
+        public string ProtocoloFormatado => new ProtocoloController().GetProtocoloFormatado(this);
 
 
         private OrigemAtendimento origemAtendimento;

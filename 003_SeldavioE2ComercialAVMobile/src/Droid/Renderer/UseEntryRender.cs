@@ -26,6 +26,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
         {
             base.OnElementChanged(e);
 
+            if (e.OldElement is UseEntry antigo)
+                antigo.NextComponentChanged -= entry_NextComponentChanged;
+
             if(Control != null)
             {
                 if(e.NewElement != null)
@@ -45,6 +48,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                                             Android.Views.InputMethods.ImeAction.Next :
                                             Android.Views.InputMethods.ImeAction.Done;
 
+                    Control.EditorAction -= Control_EditorAction;
+                    Control.TextChanged -= Control_TextChanged;
                     Control.EditorAction += Control_EditorAction;
                     Control.TextChanged += Control_TextChanged;
 
@@ -106,11 +111,11 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                     {
                         if(Text.Length > 0)
                         {
-                            // e.Start is where the change began, so one character is removed there
-                            // and the cursor stays in place. For example, "ab1" with a
-                            // letters-only pattern and Start 2 becomes "ab".
+                            // e.Start is where the change began and e.AfterCount how many characters
+                            // it inserted, so those are removed and the cursor stays in place. For
+                            // example, "ab1" with a letters-only pattern and Start 2 becomes "ab".
                             int cursorPosition = e.Start;
-                            Control.Text = Text.Remove(cursorPosition, 1);
+                            Control.Text = Text.Remove(cursorPosition, e.AfterCount);
                             ((AndroidWiget.EditText)Control).SetSelection(cursorPosition);
                         }
                     }

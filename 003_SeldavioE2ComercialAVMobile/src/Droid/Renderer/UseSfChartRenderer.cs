@@ -27,7 +27,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 
             chart = e.NewElement as UseChart;
 
-            Control.LabelsGenerated += nativeControl_LabelsGenerated;
+            Control.LabelsGenerated -= nativeControl_LabelsGenerated;
+            if (chart != null)
+                Control.LabelsGenerated += nativeControl_LabelsGenerated;
 
         }
 
@@ -49,8 +51,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 
 
 
-                // Only points under the trackball keep a label; all others are hidden.
-                if (pt.Series.GetDataPointIndex(tk.XLocation, tk.YLocation) != -1)
+                // Only the point under the trackball keeps a label; all others are hidden.
+                if (pt.Series.GetDataPointIndex(tk.XLocation, tk.YLocation) == pt.DataPointIndex)
                 {
                     // Set the desired string value to label text
                     if (pt.Series is Com.Syncfusion.Charts.ColumnSeries)

@@ -33,8 +33,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Converter
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Ignores value and returns the code found by the latest Convert on this instance.
-            return bairro.CodigoBairro;
+            // Ignores value and returns the code found by the latest Convert on this instance, or
+            // null when it found none.
+            return bairro?.CodigoBairro;
         }
     }
 }

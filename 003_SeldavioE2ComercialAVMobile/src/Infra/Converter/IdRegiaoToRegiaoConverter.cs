@@ -12,10 +12,10 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Converter
     class IdRegiaoToRegiaoConverter : IValueConverter
     {
         /// <summary>
-        /// Static, so it is shared by every instance. ConvertBack returns whichever region any
-        /// instance converted last.
+        /// The region this instance converted last, which ConvertBack returns; null when none was
+        /// found.
         /// </summary>
-        private static Regiao regiao;
+        private Regiao regiao;
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (value is int)
@@ -31,7 +31,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Converter
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return regiao.CodigoRegiao;
+            return regiao?.CodigoRegiao;
         }
     }
 }

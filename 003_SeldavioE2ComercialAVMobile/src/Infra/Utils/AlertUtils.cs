@@ -13,6 +13,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Utils
 
 		public static void ShowLoading(string _text)
 		{ 
+            // A dialog still showing is closed first, so it is not left on screen unreferenced.
+            HideLoading();
             dialogLoading = UserDialogs.Instance.Loading(_text);
             if (!dialogLoading.IsShowing)
 			{

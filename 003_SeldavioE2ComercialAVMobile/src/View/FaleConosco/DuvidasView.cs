@@ -64,8 +64,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco
             var uc = new UCController().BuscaDadosUC(VariaveisAmbiente.UCLogada.Uc.CodigoUc);
 
             entryRequerente.Text = uc.Nome;
-            // Trim is called on Email, so a null Email throws here.
-            entryEmail.Text = uc.Email.Trim();
+            entryEmail.Text = uc.Email?.Trim();
 
             // The stored phone is split into area code and number for the two fields; enviarDados
             // joins them back by concatenation.

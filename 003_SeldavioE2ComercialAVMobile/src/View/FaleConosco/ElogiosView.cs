@@ -53,8 +53,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco
             // a customer.
             var Uc = new UCController().BuscaDadosUC(VariaveisAmbiente.UCLogada.Uc.CodigoUc);
             entryRequerente.Text = Uc.Nome;
-            // Trim throws if the account has no e-mail, and that happens inside the constructor.
-            entryEmail.Text = Uc.Email.Trim();
+            entryEmail.Text = Uc.Email?.Trim();
             // DDD and number are split from the one stored phone so they fill the two fields that
             // are joined again on send.
             entryFoneDDD.Text = GetDDD(Uc.Fone);

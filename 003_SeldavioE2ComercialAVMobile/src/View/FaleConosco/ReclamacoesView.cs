@@ -58,14 +58,14 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco
         private void buscaDados()
         {
             // Runs synchronously in the constructor, so the page is not built until the unit data
-            // returns; uc.Email.Trim() throws if the registered email is null.
+            // returns.
             var uc = new UCController().BuscaDadosUC(VariaveisAmbiente.UCLogada.Uc.CodigoUc);
 
             this.entryRequerente.Text = uc.Nome;
             // The requester cannot be edited, so the required-field check on it only fails if the
             // unit's registered name is empty.
             this.entryRequerente.IsEnabled = false;
-            this.entryEmail.Text = uc.Email.Trim();
+            this.entryEmail.Text = uc.Email?.Trim();
             // The stored phone is split into area code and number here and joined again on send,
             // so GetDDD and GetFone must split it without losing digits.
             this.entryFoneDDD.Text = Utils.GetDDD(uc.Fone);

@@ -62,12 +62,11 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco
 
         private void buscaDados()
         {
-            // Unlike the complaint page, the requester stays editable here; Trim throws if the
-            // registered email is null.
+            // Unlike the complaint page, the requester stays editable here.
             var uc = new UCController().BuscaDadosUC(VariaveisAmbiente.UCLogada.Uc.CodigoUc);
 
             this.entryRequerente.Text = uc.Nome;
-            this.entryEmail.Text = uc.Email.Trim();
+            this.entryEmail.Text = uc.Email?.Trim();
             this.entryFoneDDD.Text = Utils.GetDDD(uc.Fone);
             this.entryFone.Text = Utils.GetFone(uc.Fone);
         }

@@ -64,11 +64,11 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
         private void BuscaDadosUcLogada()
         {
             listaDeRegioes = new RegiaoController().RecuperarRegioes(null);
-            // FirstOrDefault here is taken in list order and is dereferenced directly, so an empty
-            // region list throws before the Count check below. The selected city below is the
-            // lowest CodigoRegiao, which may not be this first element, so the initial
-            // neighbourhood list can belong to a different city than the one shown.
-            listaDeBairros = new BairroController().RecuperarBairros(listaDeRegioes.FirstOrDefault().CodigoRegiao, null);
+            // FirstOrDefault here is taken in list order; an empty region list asks for region 0,
+            // which has no neighbourhoods. The selected city below is the lowest CodigoRegiao,
+            // which may not be this first element, so the initial neighbourhood list can belong
+            // to a different city than the one shown.
+            listaDeBairros = new BairroController().RecuperarBairros(listaDeRegioes.FirstOrDefault()?.CodigoRegiao ?? 0, null);
 
             searchFieldCidade.ItemsSource = listaDeRegioes;
             // Setting SelectedItem fires searchFieldCidade_SelectedItemChange, which reloads
@@ -88,8 +88,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
                 // check UCLogada for null.
                 Seldavio.E2.Comercial.AV.Mobile.Model.UcModel UC = new UCController().BuscaDadosUC(Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.VariaveisAmbiente.UCLogada.Uc.CodigoUc);
                 entryRequerente.Text = UC.Nome;
-                // Trim is called on Email directly, so a null e-mail on the UC record throws here.
-                entryEmail.Text = UC.Email.Trim();
+                entryEmail.Text = UC.Email?.Trim();
                 entryEndereco.Text = UC.Endereco;
                 // The stored phone is a single string split into area code and number, the reverse
                 // of the concatenation done when sending.

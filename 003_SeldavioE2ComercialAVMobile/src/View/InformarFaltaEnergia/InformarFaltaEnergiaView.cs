@@ -77,9 +77,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.InformarFaltaEnergia
             // differ until SelectedItemChange reloads them.
             listaDeRegioes = new RegiaoController().RecuperarRegioes(null);
 
-            // FirstOrDefault returns null when no region comes back, so this line throws before
-            // the Count checks below run; an empty region list never reaches them.
-            listaDeBairros = new BairroController().RecuperarBairros(listaDeRegioes.FirstOrDefault().CodigoRegiao, null);
+            // With no region, region 0 is asked for, which has no neighbourhoods, and the Count
+            // checks below leave both fields empty.
+            listaDeBairros = new BairroController().RecuperarBairros(listaDeRegioes.FirstOrDefault()?.CodigoRegiao ?? 0, null);
 
             searchFieldRegiao.ItemsSource = listaDeRegioes;
             if (listaDeRegioes.Count > 0)
@@ -103,9 +103,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.InformarFaltaEnergia
                 // true while a consumer unit is logged in.
                 var model = new UCController().BuscaDadosUC(VariaveisAmbiente.UCLogada.Uc.CodigoUc);
                 entryRequerente.Text = model.Nome;
-                // Trim is called on the returned value directly, so a customer record with a null
-                // Email throws here.
-                entryEmail.Text = model.Email.Trim();
+                entryEmail.Text = model.Email?.Trim();
                 entryEndereco.Text = model.Endereco;
                 entryTelefoneDDD.Text = Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.Utils.GetDDD(model.Fone);
                 entryTelefoneNum.Text = Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.Utils.GetFone(model.Fone);

@@ -203,6 +203,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
 
             labelDataCadastro = new UseLabel { Text = "Data de cadastro" };
 
+            gridDadosDadastro.Children.Add(labelDataCadastro, 0, indColuna);
+            gridDadosDadastro.Children.Add(datePickerDataCadastro, 1, indColuna);
+            indColuna++;
 
             entrySenha = new UseEntry()
             {

@@ -58,8 +58,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             Content = contentLayout;
             CarregaDadosLista();
 
-            // On iOS the add button is created once, here. Other platforms create it in
-            // OnAppearing each time the page shows, because OnDisappearing removes it again.
+            // On iOS the add button is created here, and again in OnAppearing once OnDisappearing
+            // has removed it. Other platforms create it in OnAppearing each time the page shows.
             if (Device.OS == TargetPlatform.iOS)
             {
                 setAddToolBarButton();
@@ -114,9 +114,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
         {
             base.OnAppearing();            
 
-            // Not on iOS, because the constructor already added the button there. Adding it here
-            // as well would put a second one on the toolbar.
-            if (Device.OS != TargetPlatform.iOS)
+            // On iOS only once OnDisappearing has dropped the button the constructor added. Adding
+            // it while that one is still there would put a second one on the toolbar.
+            if (Device.OS != TargetPlatform.iOS || toolBarAdd == null)
             {
                 setAddToolBarButton();
             }
@@ -267,14 +267,20 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
 
                 // The list is fetched and bound inside a call posted to the main thread, so
                 // ItemsSource is always set on the UI thread. The finally block below runs right
-                // after the post, not after the fetch. An exception thrown inside the posted
-                // action is not caught by this try.
+                // after the post, not after the fetch, so the posted action shows its own errors.
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    // The field is replaced, not filled, so each reload drops the previous list
-                    // object entirely.
-                    listaUcs = new UCController().RecuperarListaLoginUc();
-                    listViewUnidades.ItemsSource = listaUcs;
+                    try
+                    {
+                        // The field is replaced, not filled, so each reload drops the previous
+                        // list object entirely.
+                        listaUcs = new UCController().RecuperarListaLoginUc();
+                        listViewUnidades.ItemsSource = listaUcs;
+                    }
+                    catch (Exception ex)
+                    {
+                        UseMsgError(ex);
+                    }
                 });
             }
             catch (Exception ex)

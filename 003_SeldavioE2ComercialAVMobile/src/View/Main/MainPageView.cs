@@ -75,8 +75,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Main
             ToolbarItemProtocolo.SetBinding(MenuItem.TextProperty, "AtendWeb.ProtocoloFormatado");
             ToolbarItemProtocolo.Clicked += toolbarItemProtocolo_Clicked;
             ToolbarItems.Add(ToolbarItemProtocolo);
-            // A static event holds a reference to this page, so the handler stays subscribed for
-            // as long as the page exists.
+            // A static event holds a reference to this page, so the handler stays subscribed until
+            // the app replaces this page (OnParentSet).
             RequisicaoUtils.NaoAutorizado += RequisicaoUtils_NaoAutorizado;
 
             // This is async void, so it runs without blocking the constructor. A registration
@@ -159,6 +159,17 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Main
         }
         #endregion
         #region EVENTOS DA VIEW
+
+        /// <summary>
+        /// A new main page is built each time one is shown, so this page leaves the static event
+        /// once the app lets go of it.
+        /// </summary>
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (Parent == null)
+                RequisicaoUtils.NaoAutorizado -= RequisicaoUtils_NaoAutorizado;
+        }
 
         private void RequisicaoUtils_NaoAutorizado(object sender, NaoAutorizadoEventArgs e)
         {

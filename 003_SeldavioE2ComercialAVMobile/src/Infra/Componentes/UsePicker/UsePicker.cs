@@ -193,9 +193,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UsePicker
                 return;
 
             // Equals compares boxed values, so Value must have the property's exact type. For
-            // example, an int Id of 5 matches 5 but not 5L or "5". When nothing matches, the
-            // current selection is kept.
-            var item = picker.ItemsSource.OfType<object>().FirstOrDefault(x => x.GetType().GetProperty(picker.ValueMember).GetValue(x).Equals(newvalue));
+            // example, an int Id of 5 matches 5 but not 5L or "5". With no ValueMember the record
+            // itself is compared. When nothing matches, the current selection is kept.
+            var item = picker.ItemsSource.OfType<object>().FirstOrDefault(x => Equals(string.IsNullOrEmpty(picker.ValueMember) ? x : x.GetType().GetProperty(picker.ValueMember).GetValue(x), newvalue));
             if (item != null)
             {
                 // This raises SelectedIndexChanged, which writes back the same key as Value. Since

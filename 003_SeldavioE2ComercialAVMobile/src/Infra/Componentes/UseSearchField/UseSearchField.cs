@@ -72,9 +72,13 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseSearchField
             get { return GetValue(SelectedItemProperty); }
             set
             {
-                // This call re-enters the setter through the callback. The inner SetValue sees an
-                // equal value and raises no further change.
-                SetValue(SelectedItemProperty, value);
+                // A new value comes back through the callback into this setter, which then finds
+                // it equal and sets Text and raises the event once.
+                if (!Equals(SelectedItem, value))
+                {
+                    SetValue(SelectedItemProperty, value);
+                    return;
+                }
 
                 if (value != null)
                 {
@@ -218,7 +222,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseSearchField
                 // RemoveAcentos dropping accents, " são" matches "São Paulo". The query is
                 // deferred and runs when the list enumerates it.
                 IEnumerable<T> lista = from p in searchField.ItemsSource
-                                       where Utils.RemoveAcentos(p.GetType().GetProperty(searchField.DisplayMember).GetValue(p).ToString().Trim().ToLower()).Contains(Utils.RemoveAcentos(e.NewTextValue.Trim().ToLower()))
+                                       where Utils.RemoveAcentos((p.GetType().GetProperty(searchField.DisplayMember).GetValue(p)?.ToString() ?? "").Trim().ToLower()).Contains(Utils.RemoveAcentos(e.NewTextValue.Trim().ToLower()))
                                        select p;
 
                 listaRegistros.ItemsSource = lista;

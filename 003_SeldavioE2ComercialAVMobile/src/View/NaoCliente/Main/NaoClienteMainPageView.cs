@@ -156,16 +156,23 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.NaoCliente.Main
         /// <summary>
         /// Which public-lighting page opens depends on the theme flag
         /// EmpresaCuidaIluminacaoPublica: IluminacaoPublicaView when it is set,
-        /// IlumiPublicaListaView otherwise.
+        /// IlumiPublicaListaView otherwise. Errors are shown here, since no caller awaits it.
         /// </summary>
         public async void AbrirIluminacaoPublica()
         {
-            if (Infra.Utils.VariaveisTheme.EmpresaCuidaIluminacaoPublica)
+            try
             {
-                await OpenInNavigation(new IluminacaoPublicaView(false));
+                if (Infra.Utils.VariaveisTheme.EmpresaCuidaIluminacaoPublica)
+                {
+                    await OpenInNavigation(new IluminacaoPublicaView(false));
+                }
+                else
+                    await OpenInNavigation(new IlumiPublicaListaView(false));
             }
-            else
-                await OpenInNavigation(new IlumiPublicaListaView(false));
+            catch (System.Exception e)
+            {
+                UseMsgError(e);
+            }
         }
     }
 }

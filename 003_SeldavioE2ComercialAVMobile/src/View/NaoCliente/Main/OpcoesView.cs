@@ -141,8 +141,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.NaoCliente.Main
         }
 
         /// <summary>
-        /// async void because it is an event handler; any exception rethrown here escapes to the
-        /// synchronisation context instead of being awaited.
+        /// async void because it is an event handler, so its errors are shown here.
         /// </summary>
         async void tapConectarUC_Tapped(object sender, EventArgs e)
         {
@@ -159,8 +158,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.NaoCliente.Main
             }
             catch (Exception ex)
             {
-                // Rethrowing with "throw ex" resets the stack trace to this line.
-                throw ex;
+                UseMsgError(ex);
             }
         }
     }
