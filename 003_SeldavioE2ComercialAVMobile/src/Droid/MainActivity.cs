@@ -72,6 +72,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid
                 // Any init failure shows an alert and then closes the app instead of loading it
                 // half set up.
                 HandleInitException(e);
+                return;
             }
 
             var notificationManager = GetSystemService(NotificationService) as Android.App.NotificationManager;

@@ -20,6 +20,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
         protected override void OnElementChanged(ElementChangedEventArgs<Page> e)
         {
             base.OnElementChanged(e);
+            if (e.OldElement is UseContentPage antiga)
+                antiga.PageOnAppearing -= Page_PageOnAppearing;
             if (e.NewElement != null)
             {
                 this.page = e.NewElement as UseContentPage;

@@ -56,9 +56,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                     return;
                 }
 
-                // Reaching MaxLength exactly also takes this branch. For example, with MaxLength
-                // 5, "abcdefg" becomes "abcde".
-                if (Text.Length >= this.editor.MaxLength)
+                // Only text over MaxLength is cut. For example, with MaxLength 5, "abcdefg"
+                // becomes "abcde".
+                if (Text.Length > this.editor.MaxLength)
                 {
                     Text = Text.Substring(0, this.editor.MaxLength);
                     // The cursor is put back after the last kept character.

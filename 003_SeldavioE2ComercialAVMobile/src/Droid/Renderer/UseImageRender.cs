@@ -36,10 +36,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
         private float mLastGestureY;
 
         /// <summary>
-        /// Static so the nested ScaleListener can update it. Every instance therefore shares one
-        /// zoom level, starting at 1.
+        /// This image's zoom level, starting at 1; the nested ScaleListener updates it.
         /// </summary>
-        private static float mScaleFactor = 1.0f;
+        private float mScaleFactor = 1.0f;
         private ScaleGestureDetector mScaleDetector;
 
         public UseImageRender(Context context) : base(context)
@@ -51,9 +50,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
         {
             base.OnElementChanged(e);
 
-            // Setup runs only for a first attach. When OldElement is set, the existing detector
-            // and flag are kept.
-            if (e.OldElement != null || Element == null || e.NewElement == null)
+            // Setup runs for every new element, so a reused renderer takes its setting.
+            if (Element == null || e.NewElement == null)
                 return;
 
             image = (UseImage)Element;
@@ -65,7 +63,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
             {
                 // The detector exists only when resizing is enabled. DrawChild relies on it being
                 // set whenever podeScalar is true.
-                mScaleDetector = new ScaleGestureDetector(base.Context, new ScaleListener(image));
+                mScaleDetector = new ScaleGestureDetector(base.Context, new ScaleListener(this));
             }
         }
 
@@ -232,9 +230,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
         private class ScaleListener : ScaleGestureDetector.SimpleOnScaleGestureListener
         {
 
-            private UseImage img;
+            private UseImageRender img;
 
-            public ScaleListener(UseImage img)
+            public ScaleListener(UseImageRender img)
             {
                 this.img = img;
             }
@@ -246,10 +244,10 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                 if (detector.TimeDelta < 50 && detector.TimeDelta > 0)
                     return false;
 
-                mScaleFactor *= detector.ScaleFactor;
+                img.mScaleFactor *= detector.ScaleFactor;
 
                 // Don't let the object get too small or too large.
-                mScaleFactor = Math.Max(0.1f, Math.Min(mScaleFactor, 10.0f));
+                img.mScaleFactor = Math.Max(0.1f, Math.Min(img.mScaleFactor, 10.0f));
 
                 return true;
             }

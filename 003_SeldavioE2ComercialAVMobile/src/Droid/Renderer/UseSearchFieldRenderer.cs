@@ -31,6 +31,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                 Control.SetCompoundDrawablesWithIntrinsicBounds(0, 0, Resource.Drawable.icon_setinha_down, 0);
 
                 //ADICIONANDO O OnClick TAMBEM PARA O EDIT TEXT :D
+                Control.Click -= Control_Click;
                 Control.Click += Control_Click;
                 //DESATIVANDO O PODER EDITAR DO EDIT TEXT :D
                 Control.InputType = Android.Text.InputTypes.Null;

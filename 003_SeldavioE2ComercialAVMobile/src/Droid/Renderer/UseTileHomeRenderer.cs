@@ -27,6 +27,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
         {
             base.OnElementChanged(e);
 
+            if (e.OldElement is UseTileHome antigo)
+                antigo.OnColorChange -= tile_OnColorChange;
+
             if (e.NewElement != null)
             {
                 tile = (UseTileHome)e.NewElement;                

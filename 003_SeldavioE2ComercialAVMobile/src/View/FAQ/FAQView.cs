@@ -185,13 +185,11 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FAQ
                 FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(UseLabel)),
                 Text = "Como faço para me cadastrar e acessar a Agência Virtual?"
             });
-            // The concatenated strings have no space between sentences, so the rendered text runs
-            // "acessar.Para" and "senha.Os".
             stackQ4.Children.Add(new UseLabel()
             {
                 Style = ThemeStyle.lbPadrao,
-                Text = "O cadastro é necessário somente na primeira vez que você for acessar." +
-                        "Para isso, é necessário informar os dados da sua Unidade Consumidora e registrar uma senha." +
+                Text = "O cadastro é necessário somente na primeira vez que você for acessar. " +
+                        "Para isso, é necessário informar os dados da sua Unidade Consumidora e registrar uma senha. " +
                         "Os seus dados serão validados e sua senha liberada para acesso. Na próxima vez, basta informar seu número da UC e senha para acessar."
             });
 

@@ -520,9 +520,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Home
                 // Fale Conosco
                 tileFaleConosco.LbSubtitle.Text = VariaveisTheme.Empresa.TelComercial;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw ex;
+                throw;
             }
         }
 

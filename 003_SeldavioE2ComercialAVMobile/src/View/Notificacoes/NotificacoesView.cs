@@ -173,6 +173,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Notificacoes
 
             catch (Exception ex)
             {
+                // The failed page is asked for again on the next scroll.
+                if (paginaAtual > 1)
+                    paginaAtual -= 1;
                 UseMsgError(ex);
             }
             finally
