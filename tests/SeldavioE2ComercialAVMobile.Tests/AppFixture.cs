@@ -50,7 +50,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
         /// Starts the app and logs in: TelaInicial → "Sou cliente" → LoginView (login type 1: UC,
         /// digit and password) → "Entrar", the customer home.
         /// </summary>
-        public static AppFixture Entrar(ServidorFixture servidor, string uc = "10001", string digito = "3", string senha = "maria123")
+        public static AppFixture Entrar(Stubs.Servidor servidor, string uc = "10001", string digito = "3", string senha = "maria123")
         {
             var app = new AppFixture(servidor);
             app.TapTexto("Sou cliente");

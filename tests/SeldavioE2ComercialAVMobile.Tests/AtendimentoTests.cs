@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text.RegularExpressions;
 using System.Text.Json.Nodes;
 using Stubs;
@@ -19,7 +18,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
             servidor.Servidor.TipoLogin = 1;
         }
 
-        private AppFixture Entrar(string uc, string digito, string senha = "maria123") => AppFixture.Entrar(servidor, uc, digito, senha);
+        private AppFixture Entrar(string uc, string digito, string senha = "maria123") => AppFixture.Entrar(servidor.Servidor, uc, digito, senha);
 
         /// <summary>The server with UC 10001 (Maria, digit 3) holding no e-mail.</summary>
         private static Servidor SemEmail() => ServidorFixture.ComDados(dados => dados["Ucs"][0]["Email"] = null);
@@ -99,9 +98,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
             Assert.Contains("Descrição: — Caiu o poste - Avenida Brasil, 1500", app.Tela);
 
             using var semEmail = SemEmail();
-            using var semEmailApp = new AppFixture(semEmail);
-            semEmailApp.TapTexto("Sou cliente");
-            semEmailApp.Digitar("10001", "3", "maria123");
+            using var semEmailApp = AppFixture.Entrar(semEmail);
             semEmailApp.TapTexto("Falta de energia");
             Assert.Equal("InformarFaltaEnergiaView", semEmailApp.PaginaAtual);
             Assert.Contains("campo \"E-mail\": \"\"", semEmailApp.Tela);
@@ -190,9 +187,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
                     + (tipo == "Reclamação" ? "Tarifa: " : "") + opcao + " da padaria", app.Tela);
 
             using var semEmail = SemEmail();
-            using var semEmailApp = new AppFixture(semEmail);
-            semEmailApp.TapTexto("Sou cliente");
-            semEmailApp.Digitar("10001", "3", "maria123");
+            using var semEmailApp = AppFixture.Entrar(semEmail);
             semEmailApp.Executar("page 3");
             semEmailApp.TapTexto("Fale conosco");
             foreach (var (opcao, _) in formularios)

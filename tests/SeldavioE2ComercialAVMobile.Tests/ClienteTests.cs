@@ -30,7 +30,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
             return string.Join(" ", dados.Equipamentos.Where(e => e.Token == token).Select(e => e.Identificador)) + " | " + string.Join(" ", dados.UcsPush.Where(e => e.Token == token).Select(e => e.CodigoUc));
         }
 
-        private AppFixture Entrar() => AppFixture.Entrar(servidor);
+        private AppFixture Entrar() => AppFixture.Entrar(servidor.Servidor);
 
         [Fact]
         public void Login_UcDigitoESenha()

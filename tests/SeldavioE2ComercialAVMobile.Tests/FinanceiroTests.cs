@@ -3,7 +3,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Stubs;
 
@@ -178,14 +177,8 @@ namespace SeldavioE2ComercialAVMobile.Tests
         [Fact]
         public void CalendarioLeitura_MostraAsProximasLeituras()
         {
-            var dados = JsonNode.Parse(File.ReadAllText(Servidor.ArquivoDadosPadrao));
-            dados["Ucs"][0]["DiaLeitura"] = 31;
-            var arquivo = Path.Combine(Directory.CreateTempSubdirectory("seldavio-").FullName, "dados.json");
-            File.WriteAllText(arquivo, dados.ToJsonString());
-            using var dia31 = Servidor.Iniciar("http://127.0.0.1:0", arquivo);
-            using var app = new AppFixture(dia31);
-            app.TapTexto("Sou cliente");
-            app.Digitar("10001", "3", "maria123");
+            using var dia31 = ServidorFixture.ComDados(dados => dados["Ucs"][0]["DiaLeitura"] = 31);
+            using var app = AppFixture.Entrar(dia31);
             app.Executar("page 3");
             app.TapTexto("Calendário de leitura");
 
@@ -290,7 +283,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
             }
         }
 
-        private AppFixture Entrar(string uc = "10001", string digito = "3") => AppFixture.Entrar(servidor, uc, digito);
+        private AppFixture Entrar(string uc = "10001", string digito = "3") => AppFixture.Entrar(servidor.Servidor, uc, digito);
 
         private AppFixture AbrirDadosCadastrais()
         {
