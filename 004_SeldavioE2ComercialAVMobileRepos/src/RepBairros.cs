@@ -19,9 +19,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Repositorio
         /// </summary>
         public Bairros RecuperarPorId(DadosAmbiente amb, int idregiao, int idBairro)
         {
-            var sql = RecuperarBase(amb);
-
-            return sql.Where(p => p.CodigoRegiao == idregiao && p.CodigoBairro == idBairro).FirstOrDefault();
+            return RecuperarBase(amb).Where(p => p.CodigoRegiao == idregiao && p.CodigoBairro == idBairro).FirstOrDefault();
         }
         public override List<Bairros> RecuperarTodos(DadosAmbiente amb)
         {

@@ -20,9 +20,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Repositorio
         /// </summary>
         public Empresas RecuperarPorId(DadosAmbiente amb, int codigoEmpresa)
         {
-            var lRetorno = RecuperarBase();
             // FirstOrDefault keeps only one row if several share the code.
-            return lRetorno.Where(p => p.CodigoEmpresa == codigoEmpresa).FirstOrDefault();
+            return RecuperarBase().Where(p => p.CodigoEmpresa == codigoEmpresa).FirstOrDefault();
         }
     }
 }

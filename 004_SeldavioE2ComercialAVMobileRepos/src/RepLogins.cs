@@ -18,19 +18,17 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Repositorio
 
         public Logins RecuperarPorId(DadosAmbiente amb, int codigoUc)
         {
-            var lRetorno = RecuperarBase();
-            return lRetorno.Where(p => p.CodigoUc == codigoUc).FirstOrDefault();
+            return RecuperarBase().Where(p => p.CodigoUc == codigoUc).FirstOrDefault();
         }
 
         public List<LoginUcDto> RecuperarListaUcLogadas()
         {
-            var sql = sqlLogindDadosUc();
-            return base.Conexao.Query<LoginUcDto>(sql);
+            return base.Conexao.Query<LoginUcDto>(SqlLoginsDadosUc());
         }
 
         public LoginUcDto RecuperarDadosUcLogadaPorUc(int codigoUc)
         {
-            var sql = sqlLogindDadosUc();
+            var sql = SqlLoginsDadosUc();
             // The filter is appended after the join, so the shared select must end without a where
             // clause of its own.
             sql += " where logins.IDUC = ?";
@@ -38,7 +36,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Repositorio
             return base.Conexao.Query<LoginUcDto>(sql, codigoUc).FirstOrDefault();
         }
 
-        private static string sqlLogindDadosUc()
+        private static string SqlLoginsDadosUc()
         {
             // Neighbourhood and city come from subqueries, so a missing match yields null there
             // instead of dropping the row; the inner join still drops logins without a consumer

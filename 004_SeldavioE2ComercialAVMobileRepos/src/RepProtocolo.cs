@@ -17,8 +17,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Repositorio
 
         public Protocolo RecuperarPorId(DadosAmbiente amb, int codigoProtocolo)
         {
-            var lRetorno = RecuperarBase();
-            return lRetorno.Where(p => p.Id == codigoProtocolo).FirstOrDefault();
+            return RecuperarBase().Where(p => p.Id == codigoProtocolo).FirstOrDefault();
         }
 
         public Protocolo RecuperarUltimoProtocolo(DadosAmbiente amb)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes;
@@ -17,17 +18,16 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Repositorio
 
         public Regiao RecuperarPorId(DadosAmbiente amb, int idregiao)
         {
-            var ret = RecuperarBase();
-            return ret.Where(p => p.CodigoRegiao == idregiao).FirstOrDefault();
+            return RecuperarBase().Where(p => p.CodigoRegiao == idregiao).FirstOrDefault();
         }
 
-        public override System.Collections.Generic.List<Regiao> RecuperarTodos(DadosAmbiente amb)
+        public override List<Regiao> RecuperarTodos(DadosAmbiente amb)
         {
             // The parameterless listing always throws; callers must pass a filter text.
-            throw new System.Exception("Usar a função com mais parâmetros");
+            throw new Exception("Usar a função com mais parâmetros");
         }
 
-        public System.Collections.Generic.List<Regiao> RecuperarTodos(DadosAmbiente amb, string descricao)
+        public List<Regiao> RecuperarTodos(DadosAmbiente amb, string descricao)
         {
             var ret = RecuperarBase().Select(p => p) ;
            

@@ -16,16 +16,15 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Repositorio
 
         public Uc RecuperarPorId(DadosAmbiente amb, int codigoUc)
         {
-            var ret = RecuperarBase();
             // Returns null when no unit has this code; the amb argument is not used in the query.
-            return ret.Where(p => p.CodigoUc == codigoUc).FirstOrDefault();
+            return RecuperarBase().Where(p => p.CodigoUc == codigoUc).FirstOrDefault();
         }
 
         public DadosCadastraisUcDTO RecuperarDadosCadastraisPorUc(DadosAmbiente amb, int codigoUc) 
         {
             // District lookup needs both region and district ids, since district ids are matched
             // only within their region.
-            string _sql =
+            string sql =
 @"select IDUC,
         NOME,
         FONE_CELULAR,
@@ -54,7 +53,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Repositorio
             // The unit number binds to the single ? placeholder. District and city come from
             // correlated subqueries, so a unit with no matching district or region still returns,
             // with BAIRRO or CIDADE null. Returns null when no unit has this number.
-            return Conexao.Query<DadosCadastraisUcDTO>(_sql, codigoUc).FirstOrDefault();
+            return Conexao.Query<DadosCadastraisUcDTO>(sql, codigoUc).FirstOrDefault();
         }
     }
 }

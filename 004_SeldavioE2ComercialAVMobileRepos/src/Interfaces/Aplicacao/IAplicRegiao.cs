@@ -12,11 +12,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Repositorio.Interfaces.Aplicacao
     /// </summary>
     public interface IAplicRegiao : IAplicBase<Regiao>, IDisposable
     {
-        /// <summary>
-        /// The parameter is named idcidade here, while the repository counterpart names it
-        /// idregiao.
-        /// </summary>
-        Regiao RecuperarPorId(DadosAmbiente amb, int idcidade);
+        Regiao RecuperarPorId(DadosAmbiente amb, int idRegiao);
         List<Regiao> RecuperarTodos(DadosAmbiente amb, string descricao);
         /// <summary>
         /// Receives the whole region list in one call rather than applying per-item changes.

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace Seldavio.E2.Comercial.AV.Mobile.Repositorio.Interfaces.Repositorio
 {
     /// <summary>
-    /// Repository contract for regions. Here the id parameter is named idregiao.
+    /// Repository contract for regions.
     /// </summary>
     public interface IRepRegiao : IRepositorioBase<Regiao>
     {
