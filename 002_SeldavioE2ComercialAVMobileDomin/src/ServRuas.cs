@@ -25,9 +25,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Dominio
         {
             GetRepositorio().RemoverTodos( amb);
 
-            foreach (var ruas in listaDeRuas)
+            foreach (var rua in listaDeRuas)
             {
-                GetRepositorio().Inserir(amb, ruas);
+                GetRepositorio().Inserir(amb, rua);
             }
 
         }

@@ -40,7 +40,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Dominio
                 throw new Exception("Não foi possível ler os dados da UC através do código " + faturaAgencia.CodigoUc);
             }   
 
-            var dto = new FaturaResumidaMobileDTO()
+            return new FaturaResumidaMobileDTO()
                 {
                     Id = faturaAgencia.Id,
                     ProximaLeitura = faturaAgencia.ProximaLeitura,
@@ -61,8 +61,6 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Dominio
                     Municipio = uc.Cidade,
                     Complemento = uc.Complemento
                 };
-
-            return dto;
         }
 
         /// <summary>
