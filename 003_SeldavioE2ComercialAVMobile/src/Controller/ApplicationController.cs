@@ -138,10 +138,10 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
                 var codigoUcUltima = ucController.BuscaUltimaUCLogada();
                 if (codigoUcAbrir != null && acesso.IsUsuarioLogado())
                 {
-                    var ucIformation = ucController.BuscaDadosUCLogins(codigoUcAbrir.Value);
+                    var ucInformation = ucController.BuscaDadosUCLogins(codigoUcAbrir.Value);
                     // A UC whose local record, login or UC row is missing is discarded, along with
                     // the last-UC marker, so the next start does not try it again.
-                    if (ucIformation == null || ucIformation.Login == null || ucIformation.Uc == null)
+                    if (ucInformation == null || ucInformation.Login == null || ucInformation.Uc == null)
                     {
                         loginController.RemoverLoginUC(codigoUcAbrir.Value);
                         ucController.RemoverUltimaUCLogada();
@@ -155,8 +155,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
                 }
                 else if (codigoUcUltima != null && acesso.IsUsuarioLogado())
                 {
-                    var ucIformation = ucController.BuscaDadosUCLogins(codigoUcUltima.Value);
-                    if (ucIformation == null || ucIformation.Login == null || ucIformation.Uc == null)
+                    var ucInformation = ucController.BuscaDadosUCLogins(codigoUcUltima.Value);
+                    if (ucInformation == null || ucInformation.Login == null || ucInformation.Uc == null)
                     {
                         loginController.RemoverLoginUC(codigoUcUltima.Value);
                         ucController.RemoverUltimaUCLogada();

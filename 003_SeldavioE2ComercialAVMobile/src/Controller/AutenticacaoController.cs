@@ -174,18 +174,18 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
                         loginUc.Login.Avatar = "ImgAvatarResidencia";
                         loginUc.Login.Apelido = loginUc.Login.CodigoUc.ToString();
                     }
-                    var loginRecebido = loginController.RecuperarLogin(loginUc.Login.CodigoUc);
+                    var loginSalvo = loginController.RecuperarLogin(loginUc.Login.CodigoUc);
                     // A new login has push enabled. An existing login keeps its local settings and
                     // only takes the server's CodigoLogin.
-                    if (loginRecebido == null)
+                    if (loginSalvo == null)
                     {
                         loginUc.Login.ReceberPush = 1;
                         await loginController.SalvarLogin(loginUc.Login);
                     }
                     else
                     {
-                        loginRecebido.CodigoLogin = loginUc.Login.CodigoLogin;
-                        await loginController.SalvarLogin(loginRecebido);
+                        loginSalvo.CodigoLogin = loginUc.Login.CodigoLogin;
+                        await loginController.SalvarLogin(loginSalvo);
                     }
                     ucController.SalvarUc(loginUc.Uc);
                 }

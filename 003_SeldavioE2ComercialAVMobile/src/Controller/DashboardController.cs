@@ -27,9 +27,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
             {
                 // Same protocol step that comes before each data request.
                 await new ProtocoloController().GetProtocolo(false);
-                var mobileDTO = await RequisicaoUtils.GetAsync<DashBoardUcLogadaMobileDTO>($"UcLogadaMobile/GetDadosUcLogada{montaParamsUrlGetDashboard()}", false);
-
-                return mobileDTO;
+                return await RequisicaoUtils.GetAsync<DashBoardUcLogadaMobileDTO>($"UcLogadaMobile/GetDadosUcLogada{montaParamsUrlGetDashboard()}", false);
             }
             catch (Exception ex)
             {

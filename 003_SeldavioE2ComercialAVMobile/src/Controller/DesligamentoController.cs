@@ -20,7 +20,6 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
             var idAtendWeb = VariaveisAmbiente.Authorization.AtendWeb.Id;
             // With no logged UC, 0 is sent for both UC parameters instead of failing.
             var iduc = VariaveisAmbiente.UCLogada != null ? VariaveisAmbiente.UCLogada.Uc.CodigoUc : 0;
-            var somenteDesligUC = somenteEstaUC;
             var codigoUC = VariaveisAmbiente.UCLogada != null ? VariaveisAmbiente.UCLogada.Uc.CodigoUc : 0;
             // The location filters are always null and format as empty query values, so only the
             // UC filter applies.
@@ -28,7 +27,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
             int? codigoBairro = null;
             string nomeRua = null;
             return string.Format("?idatendWebConf={0}&iducConf={1}&somenteDesligUc={2}&codigoUc={3}&codigoMunicipio={4}&codigoBairro={5}&nomeRua={6}",
-                idAtendWeb, iduc, somenteDesligUC, codigoUC, codigoMunicipio, codigoBairro, nomeRua);
+                idAtendWeb, iduc, somenteEstaUC, codigoUC, codigoMunicipio, codigoBairro, nomeRua);
         }
 
         public async Task<List<DesligProgramadoMobileDTO>> GetDesligamentosProg(bool somenteEstaUC)

@@ -191,10 +191,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
             {
                 string pathPDF = VariaveisAmbiente.AppDocumentsDir;
                 // The file name holds only the due date, so two bills with the same due date
-                // overwrite each other; a null Vencimento throws here. The cast requires the DTO
-                // to be the agency subtype.
-                pathPDF = Path.Combine(pathPDF, $"Fatura_{((FaturaResumidaAgenciaDTO)faturaDTO).Vencimento.Value.ToString("yyyy-MM-dd")}.pdf");
-                await SalvarPDFFatura(((FaturaResumidaAgenciaDTO)faturaDTO).Id, tipoFatura, pathPDF);
+                // overwrite each other; a null Vencimento throws here.
+                pathPDF = Path.Combine(pathPDF, $"Fatura_{faturaDTO.Vencimento.Value.ToString("yyyy-MM-dd")}.pdf");
+                await SalvarPDFFatura(faturaDTO.Id, tipoFatura, pathPDF);
 
                 // Opened only after the save returns; a failed save throws first, so an outdated
                 // file is never opened.
@@ -320,9 +319,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
                 // The protocol request is awaited before the debts are fetched, so debts are only
                 // requested after it succeeds.
                 await new ProtocoloController().GetProtocolo(false);
-                List<DebitosUcMobileDTO> debitos = await RequisicaoUtils.GetAsync<List<DebitosUcMobileDTO>>("UcLogadaMobile/GetDebitosPendentesUc" + montaParamsUrlGetDebitosPendente(), false);
-
-                return debitos;
+                return await RequisicaoUtils.GetAsync<List<DebitosUcMobileDTO>>("UcLogadaMobile/GetDebitosPendentesUc" + montaParamsUrlGetDebitosPendente(), false);
             }
             catch (Exception e)
             {

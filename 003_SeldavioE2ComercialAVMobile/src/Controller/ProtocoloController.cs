@@ -21,10 +21,10 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
                 result = $"?uc={null}&digito={null}&senha={null}&cpfCnpj={null}&email={null}";
             else
             {
-                String umail = (VariaveisAmbiente.Authorization.Email == null) ? "" : VariaveisAmbiente.Authorization.Email;
+                String email = (VariaveisAmbiente.Authorization.Email == null) ? "" : VariaveisAmbiente.Authorization.Email;
 
                 result = $"?uc={VariaveisAmbiente.Authorization.IdUC}&digito={VariaveisAmbiente.Authorization.Digito}" +
-                    $"&senha={Uri.EscapeDataString(VariaveisAmbiente.Authorization.Senha ?? "")}&cpfCnpj={Uri.EscapeDataString(VariaveisAmbiente.Authorization.CPFCNPJ ?? "")}&email={Uri.EscapeDataString(umail)}";
+                    $"&senha={Uri.EscapeDataString(VariaveisAmbiente.Authorization.Senha ?? "")}&cpfCnpj={Uri.EscapeDataString(VariaveisAmbiente.Authorization.CPFCNPJ ?? "")}&email={Uri.EscapeDataString(email)}";
             }
 
             return result;
@@ -124,7 +124,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Controller
                     CodigoAtendWebAnual = dto.CodigoAtendWebAnual,
                     Ano = dto.Ano,
                     DataProtocolo = DateTime.Now,
-                    OrigemAtendimento = 1 //Mobile
+                    OrigemAtendimento = (int)OrigemAtendimento.Mobile
                 };
 
                 TinyIoCContainer.Current.Resolve<IAplicProtocolo>().Inserir(VariaveisAmbiente.DadosAmbiente, protocoloDB);

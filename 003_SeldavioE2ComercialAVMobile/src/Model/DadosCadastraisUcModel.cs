@@ -94,16 +94,11 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Model
             get { return codigoDiaVencto; }
             set { SetField(ref codigoDiaVencto, value, "CodigoDiaVencto"); }
         }
-        /// <summary>
-        /// The field is spelled bebitoConta while the property and the raised name are DebitoConta.
-        /// Bindings and serialization see only the property name, so the field spelling has no
-        /// outside effect.
-        /// </summary>
-        private string bebitoConta;
+        private string debitoConta;
         public string DebitoConta
         {
-            get { return bebitoConta; }
-            set { SetField(ref bebitoConta, value, "DebitoConta"); }
+            get { return debitoConta; }
+            set { SetField(ref debitoConta, value, "DebitoConta"); }
         }
         /// <summary>
         /// A DateTime value type, so an unset next reading is DateTime.MinValue rather than null.

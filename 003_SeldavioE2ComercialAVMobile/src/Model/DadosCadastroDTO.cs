@@ -103,9 +103,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Model
             set
             {
                 SetField(ref avatar, value, "Avatar");
-                // Uses the explicit string-to-ImageSource conversion of Xamarin.Forms, which
+                // Uses the implicit string-to-ImageSource conversion of Xamarin.Forms, which
                 // treats the text as a file path or URI.
-                ImageSourceAvatar = (ImageSource)avatar;
+                ImageSourceAvatar = avatar;
                 OnPropertyChanged("ImageSourceAvatar");
 
             }

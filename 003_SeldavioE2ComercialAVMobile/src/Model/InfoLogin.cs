@@ -58,7 +58,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Model
             {
                 // The value is stored first, because the conversion below reads the field.
                 SetField(ref avatar, value, "Avatar");
-                ImageSourceAvatar = (ImageSource)avatar;
+                ImageSourceAvatar = avatar;
                 // The image property raises nothing itself, so this keeps the avatar picture in
                 // step with its text.
                 OnPropertyChanged("ImageSourceAvatar");
