@@ -199,7 +199,7 @@ namespace SeldavioE2ComercialAVMobile.Tests
             {
                 app.Executar("page 2");
                 app.TapTexto("Auto Leitura");
-                Assert.Equal("AutoLeituraVew", app.PaginaAtual);
+                Assert.Equal("AutoLeituraView", app.PaginaAtual);
                 app.TypeTexto("Leitura kWh", "96100");
                 Assert.Contains("Campo leitura kVArh deve ser preenchido.", app.TapTexto("Enviar"));
                 app.Executar("answer OK");

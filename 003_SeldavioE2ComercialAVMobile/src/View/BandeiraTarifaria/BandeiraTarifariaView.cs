@@ -174,8 +174,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.BandeiraTarifaria
             try
             {
                 AlertUtils.ShowLoading("Buscando bandeira atual");
-                var board = new FinanceiroController();
-                var bandeira = await board.GetBandeiraTarifariaMes();
+                var controller = new FinanceiroController();
+                var bandeira = await controller.GetBandeiraTarifariaMes();
                 switch (bandeira)
                 {
                     case TipoBandeira.Verde:

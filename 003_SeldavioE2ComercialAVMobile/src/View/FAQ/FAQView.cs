@@ -52,9 +52,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FAQ
 
             // Question blocks are appended in display order; reordering these Add calls reorders
             // the page.
-            stackPrincipal.Children.Add(new UseTitle("Perguntas frequentes", false)
-            {
-            });
+            stackPrincipal.Children.Add(new UseTitle("Perguntas frequentes", false));
 
             #region Q1
 

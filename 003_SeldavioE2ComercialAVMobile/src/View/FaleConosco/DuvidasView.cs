@@ -150,7 +150,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco
 
             };
 
-            var scroll = new UseScrollView()
+            scrollContent = new UseScrollView()
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -164,8 +164,6 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco
                     }
                 }
             };
-
-            scrollContent = scroll;
         }
 
         /// <summary>

@@ -51,13 +51,13 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco
         {
             // This reads the logged-in account, so it is only called when the screen is opened for
             // a customer.
-            var Uc = new UCController().BuscaDadosUC(VariaveisAmbiente.UCLogada.Uc.CodigoUc);
-            entryRequerente.Text = Uc.Nome;
-            entryEmail.Text = Uc.Email?.Trim();
+            var uc = new UCController().BuscaDadosUC(VariaveisAmbiente.UCLogada.Uc.CodigoUc);
+            entryRequerente.Text = uc.Nome;
+            entryEmail.Text = uc.Email?.Trim();
             // DDD and number are split from the one stored phone so they fill the two fields that
             // are joined again on send.
-            entryFoneDDD.Text = GetDDD(Uc.Fone);
-            entryFone.Text = GetFone(Uc.Fone);
+            entryFoneDDD.Text = GetDDD(uc.Fone);
+            entryFone.Text = GetFone(uc.Fone);
         }
 
         void initComponent()

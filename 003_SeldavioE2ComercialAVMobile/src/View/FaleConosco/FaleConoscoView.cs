@@ -112,7 +112,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.FaleConosco
 			lbComercialNum = new UseLabel
 			{
 				Style = stylePhone,
-				Text = $"0800 555 0101",
+				Text = "0800 555 0101",
 				TextColor = VariaveisTheme.CorTheme
 			};
 			lbComercialNum.Clicked += lbComercialNum_Clicked;

@@ -205,7 +205,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Financeiro
 
         private void initLayout()
         {
-            var gRevisoes = new Grid
+            var gPagamento = new Grid
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 RowDefinitions =
@@ -231,14 +231,14 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Financeiro
             };
             // In Children.Add, the arguments after the view are column, then row. Captions go in
             // column 0 and values in column 1.
-            gRevisoes.Children.Add(new UseLabel { Text = "Vencimento", Style = ThemeStyle.lbPadraoStartExpand }, 0, 0);
-            gRevisoes.Children.Add(lbVencimento, 1, 0);
+            gPagamento.Children.Add(new UseLabel { Text = "Vencimento", Style = ThemeStyle.lbPadraoStartExpand }, 0, 0);
+            gPagamento.Children.Add(lbVencimento, 1, 0);
 
-            gRevisoes.Children.Add(new UseLabel { Text = "Total a pagar", Style = ThemeStyle.lbPadraoStartExpand }, 0, 1);
-            gRevisoes.Children.Add(lbTotalPagar, 1, 1);
+            gPagamento.Children.Add(new UseLabel { Text = "Total a pagar", Style = ThemeStyle.lbPadraoStartExpand }, 0, 1);
+            gPagamento.Children.Add(lbTotalPagar, 1, 1);
 
-            gRevisoes.Children.Add(new UseLabel { Text = "Pagamento", Style = ThemeStyle.lbPadraoStartExpand }, 0, 2);
-            gRevisoes.Children.Add(lbDataPagto, 1, 2);
+            gPagamento.Children.Add(new UseLabel { Text = "Pagamento", Style = ThemeStyle.lbPadraoStartExpand }, 0, 2);
+            gPagamento.Children.Add(lbDataPagto, 1, 2);
 
 
             var gConsumidor = new Grid
@@ -338,7 +338,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Financeiro
                                     Style = ThemeStyle.StackPadraoExpandFill,
                                     Orientation = StackOrientation.Horizontal,
                                     Children ={
-                                        gRevisoes,
+                                        gPagamento,
                                         imgBarcode,
                                         imgPDF,
                                     },
@@ -490,12 +490,12 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Financeiro
             {
                 AlertUtils.ShowLoading("Buscando código de barras");
 
-                CodigoBarraMobileDTO dctbDTO = await new FinanceiroController().GetCodigoBarraInfo(faturaDTO.Id, tipoFatura);
+                CodigoBarraMobileDTO codigoBarraDTO = await new FinanceiroController().GetCodigoBarraInfo(faturaDTO.Id, tipoFatura);
                 // The barcode DTO gets its month from this bill, not from the controller result,
                 // so the next screen shows the same month as this one.
-                dctbDTO.AnoMesOriginal = faturaDTO.AnoMesOriginal;
+                codigoBarraDTO.AnoMesOriginal = faturaDTO.AnoMesOriginal;
 
-                await App.MainPageView.OpenInNavigation(new CodigoBarraView(dctbDTO, tipoFatura), false);
+                await App.MainPageView.OpenInNavigation(new CodigoBarraView(codigoBarraDTO, tipoFatura), false);
             }
             catch (Exception ex)
             {

@@ -28,7 +28,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoConsumo
         UseListView listView;
         UseLabel lbListaVazia;
         UseLabel lbTotalEnergia;
-        UseLabel lbTotalTeceiros;
+        UseLabel lbTotalTerceiros;
         UseLabel lbTotalOutros;
         UseLabel lbMediaConsumo;
         UseLabel lbEntendaSuaConta;
@@ -134,12 +134,12 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoConsumo
             // to the result. The next two totals work the same way.
             this.lbTotalEnergia.SetBinding(Label.TextProperty, "TotEnergia", converter: new DecimalToCurrencyConverter(), stringFormat: "R$ {0}");
 
-            this.lbTotalTeceiros = new UseLabel
+            this.lbTotalTerceiros = new UseLabel
             {
                 Style = ThemeStyle.lbPadraoStartExpand,
                 FontAttributes = FontAttributes.Bold
             };
-            this.lbTotalTeceiros.SetBinding(Label.TextProperty, "TotCobTerceiros", converter: new DecimalToCurrencyConverter(), stringFormat: "R$ {0}");
+            this.lbTotalTerceiros.SetBinding(Label.TextProperty, "TotCobTerceiros", converter: new DecimalToCurrencyConverter(), stringFormat: "R$ {0}");
 
             this.lbTotalOutros = new UseLabel
             {
@@ -176,7 +176,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoConsumo
             this.gridTotal.Children.Add(new UseLabel { Style = ThemeStyle.lbPadraoStartExpand, Text = "Média consumo kWh" },      0, 3);
 
             this.gridTotal.Children.Add(this.lbTotalEnergia,  1, 0);
-            this.gridTotal.Children.Add(this.lbTotalTeceiros, 1, 1);
+            this.gridTotal.Children.Add(this.lbTotalTerceiros, 1, 1);
             this.gridTotal.Children.Add(this.lbTotalOutros,   1, 2);
             this.gridTotal.Children.Add(this.lbMediaConsumo,   1, 3);
         }
@@ -341,10 +341,10 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoConsumo
 
             View = this.gridDadosFatura;
 
-            this.BindingContextChanged += HistoricoConsumoViewCell_BindingContextChanged;
+            this.BindingContextChanged += HistoricoConsumoResumoViewCell_BindingContextChanged;
         }
 
-        private void HistoricoConsumoViewCell_BindingContextChanged(object sender, EventArgs e)
+        private void HistoricoConsumoResumoViewCell_BindingContextChanged(object sender, EventArgs e)
         {
             // The context can be null while the cell is created or detached, so there is no bill
             // to inspect then.
@@ -428,8 +428,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoConsumo
         private void LbMes_Clicked(object sender, EventArgs e)
         {
             // The cell's own BindingContext identifies the bill, so no list lookup is needed.
-            var FaturaClicada = this.BindingContext as HistoricoFaturasDadosFaturaDTO;
-            this.parentView.AbrirDetalhesFatura(FaturaClicada);
+            var faturaClicada = this.BindingContext as HistoricoFaturasDadosFaturaDTO;
+            this.parentView.AbrirDetalhesFatura(faturaClicada);
             
         }
     }

@@ -25,7 +25,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoSolicitacoes
         UseLabel lbTitulo;
         UseLabel lbInfoRegistros;
         UsePicker pickerQuantidade;
-        UseListView UseListView;
+        UseListView listViewSolicitacoes;
 
         /// <summary>
         /// Expression-bodied property: every read builds a new list, so ItemsSource and First()
@@ -58,7 +58,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoSolicitacoes
                         {
                             lbTitulo,
                             pickerQuantidade,
-                            UseListView,
+                            listViewSolicitacoes,
                             lbInfoRegistros
                         }
                     }
@@ -94,7 +94,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoSolicitacoes
             // not trigger a second fetch on top of the one in the constructor.
             pickerQuantidade.Value = listaQuantidade.First().Id;
             pickerQuantidade.SelectedIndexChanged += pickerQuantidade_SelectedIndexChanged;
-            UseListView = new UseListView
+            listViewSolicitacoes = new UseListView
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions =LayoutOptions.FillAndExpand,
@@ -102,7 +102,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoSolicitacoes
                 HasUnevenRows = true,
                 ItemTemplate = new DataTemplate(typeof(HistoricoSolicitacoesViewCell))
             };
-            UseListView.ItemSelected += UseListView_ItemSelected;
+            listViewSolicitacoes.ItemSelected += listViewSolicitacoes_ItemSelected;
             lbInfoRegistros = new UseLabel
             {
                 Text = "Não há nenhum serviço para esta UC.",
@@ -132,7 +132,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoSolicitacoes
             }
         }
 
-        private async void UseListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private async void listViewSolicitacoes_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             // Clearing SelectedItem after navigation raises this event again with null; returning
             // here stops that second call from opening a page.
@@ -165,13 +165,13 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoSolicitacoes
                 AlertUtils.ShowLoading("Buscando solicitações");
                 // Each picker change starts a new fetch without cancelling the last, so a slower
                 // earlier reply can overwrite a later one.
-                var listaASsolicitacoesMobile = await new SolicitacoesController().GetHistoricoSolicitacoes(quantidade);
-                UseListView.ItemsSource = listaASsolicitacoesMobile;
+                var listaSolicitacoesMobile = await new SolicitacoesController().GetHistoricoSolicitacoes(quantidade);
+                listViewSolicitacoes.ItemsSource = listaSolicitacoesMobile;
 
                 // Exactly one of the list and the empty-state label is visible; an empty result
                 // shows the "no services" message.
-                UseListView.IsVisible = listaASsolicitacoesMobile.Count > 0;
-                lbInfoRegistros.IsVisible = listaASsolicitacoesMobile.Count == 0;
+                listViewSolicitacoes.IsVisible = listaSolicitacoesMobile.Count > 0;
+                lbInfoRegistros.IsVisible = listaSolicitacoesMobile.Count == 0;
             }
             catch (Exception ex)
             {

@@ -30,7 +30,6 @@ using Seldavio.E2.Comercial.AV.Mobile.View.PostosAtendimento;
 using Seldavio.E2.Comercial.AV.Mobile.View.Protocolo;
 using Seldavio.E2.Comercial.AV.Mobile.View.UC;
 using Xamarin.Forms;
-using IFormatProvider = System.IFormatProvider;
 
 namespace Seldavio.E2.Comercial.AV.Mobile.View.Main
 {
@@ -239,11 +238,11 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Main
                         await OpenInNavigation(new BandeiraTarifariaView(true));
                         break;
                     case NavigateOpt.PostosAtendimento:
-                        var postoAtndimento = new PostosAtendimentoView(true);
+                        var postosAtendimento = new PostosAtendimentoView(true);
                         // The service points page is opened only when location permission is
                         // granted. Otherwise nothing opens.
-                        if (await postoAtndimento.GetPermissionLocationAsync())
-                            await OpenInNavigation(postoAtndimento);
+                        if (await postosAtendimento.GetPermissionLocationAsync())
+                            await OpenInNavigation(postosAtendimento);
                         break;
                     case NavigateOpt.FaleConosco:
                         await OpenInNavigation(new FaleConoscoView(true));
@@ -267,7 +266,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Main
                         await OpenInNavigation(new HistoricoConsumoView());
                         break;
                     case NavigateOpt.AutoLeitura:
-                        await OpenInNavigation(new AutoLeituraVew());
+                        await OpenInNavigation(new AutoLeituraView());
                         break;
                     case NavigateOpt.InfoAplicativo:
                         await OpenInNavigation(new InformacoesAplicativoView(true));

@@ -51,20 +51,20 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Main
             if (BindingContext == null)
                 return;
 
-            MenuItemOpcoes texto = (MenuItemOpcoes)BindingContext;
+            MenuItemOpcoes item = (MenuItemOpcoes)BindingContext;
 
             // The icon source is set even for separators and titles, where the image stays hidden.
-            imgIcone.Source = texto.IconSource;
+            imgIcone.Source = item.IconSource;
 
             // IsSeparador is checked before IsTitulo, so an item with both flags set is drawn as a
             // separator.
-            if (texto.IsSeparador)
+            if (item.IsSeparador)
             {
                 lbDescricao.IsVisible = false;
                 imgIcone.IsVisible = false;
                 lineSeparador.IsVisible = true;
             }
-            else if (texto.IsTitulo)
+            else if (item.IsTitulo)
             {
                 lbDescricao.IsVisible = true;
                 imgIcone.IsVisible = false;

@@ -21,7 +21,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
         UseLabel lbTitulo;
         UseLabel lbInfoRegistros;
         UsePicker pickerQuantidade;
-        UseListView UseListView;
+        UseListView listaAtendimentos;
         StackLayout stackContent;
 
         private bool cliente;
@@ -87,7 +87,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
             // a reload.
             pickerQuantidade.SelectedIndexChanged += pickerQuantidade_SelectedIndexChanged;
 
-            UseListView = new UseListView()
+            listaAtendimentos = new UseListView()
             {
                 VerticalOptions = Xamarin.Forms.LayoutOptions.FillAndExpand,
                 HorizontalOptions = Xamarin.Forms.LayoutOptions.FillAndExpand,
@@ -95,7 +95,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
                 HasUnevenRows = true,
                 ItemTemplate = new DataTemplate(typeof(AtendimentoViewCell))
             };
-            UseListView.ItemSelected += UseListView_ItemSelected;
+            listaAtendimentos.ItemSelected += listaAtendimentos_ItemSelected;
 
             lbInfoRegistros = new UseLabel()
             {
@@ -114,7 +114,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
                 Children = {
                     lbTitulo,
                     pickerQuantidade,
-                    UseListView,
+                    listaAtendimentos,
                     lbInfoRegistros
                 }
             };
@@ -141,7 +141,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
             }
         }
 
-        async void UseListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        async void listaAtendimentos_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             // Clearing SelectedItem after navigation raises ItemSelected again with null;
             // returning here stops that second event from opening another page.
@@ -152,7 +152,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
             // The ItemsSource only ever holds HistoricoAtendimentoWebMobileDTO from
             // buscaAtendimentos, so this cast relies on that list type.
             var item = e.SelectedItem as HistoricoAtendimentoWebMobileDTO;
-            DetalhesHistoricoDto _DetalhesHistoricoDto = new DetalhesHistoricoDto()
+            DetalhesHistoricoDto detalhes = new DetalhesHistoricoDto()
             {
                 CodigoAtendWeb = item.CodigoAtendWeb,
                 NomeSituacao = item.NomeStatus,
@@ -166,7 +166,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
 
             // The selection is cleared only after the push completes, so tapping the same row
             // again when coming back still raises ItemSelected.
-            await Navigation.PushAsync(new DetalhesAtendimentoView("Detalhes do atendimento", _DetalhesHistoricoDto));
+            await Navigation.PushAsync(new DetalhesAtendimentoView("Detalhes do atendimento", detalhes));
             (sender as UseListView).SelectedItem = null;
         }
 
@@ -184,9 +184,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
                 AlertUtils.ShowLoading("Buscando atendimentos");
 
                 List<HistoricoAtendimentoWebMobileDTO> _lista = await new ProtocoloController().GetHistoricoAtendimento(quantidade);
-                UseListView.ItemsSource = _lista;
+                listaAtendimentos.ItemsSource = _lista;
                 // With an empty result the list is hidden and lbInfoRegistros shows instead.
-                UseListView.IsVisible = _lista.Count > 0;
+                listaAtendimentos.IsVisible = _lista.Count > 0;
                 lbInfoRegistros.IsVisible = _lista.Count == 0;
             }
             catch (Exception ex)

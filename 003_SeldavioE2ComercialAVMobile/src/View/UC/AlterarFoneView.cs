@@ -152,7 +152,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                     }
             };
             
-            var telefone = new StackLayout
+            var stackTelefonesAtuais = new StackLayout
             {
                 Padding = new Thickness(0, 10, 0, 0),
                 Style = ThemeStyle.StackPadraoExpandFill,
@@ -161,8 +161,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                 },
             };
 
-            // Despite its name, this stack holds both edit rows: landline on top and mobile below.
-            var celular = new StackLayout
+            // This stack holds both edit rows: landline on top and mobile below.
+            var stackEdicaoTelefones = new StackLayout
             {
                 Padding = new Thickness(0, 10, 0, 0),
                 Style = ThemeStyle.StackPadraoExpandFill,
@@ -198,8 +198,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                 {
 
                     lbTitulo,
-                    telefone,
-                    celular,
+                    stackTelefonesAtuais,
+                    stackEdicaoTelefones,
                     btnSalvar
                 }
             };

@@ -17,12 +17,12 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
     {
         #region Components
         UseLabel lbTitulo;
-        UseListView UseListView;
+        UseListView listaCalendario;
         #endregion Components
 
-        #region Atributes
+        #region Attributes
         List<CalendarioLeituraMobileDTO> model;
-        #endregion Atributes
+        #endregion Attributes
 
         /// <summary>
         /// The list is supplied by the caller and shown as given; this page does not fetch, sort or
@@ -52,7 +52,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                                 Style = ThemeStyle.StackContent,
                                 Children =
                                 {
-                                    UseListView
+                                    listaCalendario
                                 }
                             }
                         }
@@ -71,7 +71,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                 FontSize = Utils.FontSize(NamedSize.Small)
             };
 
-            this.UseListView = new UseListView()
+            this.listaCalendario = new UseListView()
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -80,11 +80,11 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                 ItemTemplate = new DataTemplate(typeof(CalendarioLeituraViewCell))
             };
 
-            UseListView.ItemSelected += UseListView_ItemSelected;
+            listaCalendario.ItemSelected += listaCalendario_ItemSelected;
 
             // The header grid uses the same 3:4:4 column proportions as CalendarioLeituraViewCell
             // so the titles line up over the row values.
-            UseListView.Header = getHeader();
+            listaCalendario.Header = getHeader();
 
         }
 
@@ -144,7 +144,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
             return gridHeader;
         }
 
-        private void UseListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void listaCalendario_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             // Clearing the selection below raises ItemSelected again with a null item; this return
             // stops that second call.

@@ -26,7 +26,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
         private UseScrollView scrollContent;
         private DadosCadastraisUcModel model;
         /// <summary>
-        /// Stored but not read by the shown code: buscaDados passes null to the controller whatever
+        /// Stored but never read: buscaDados passes null to the controller whatever
         /// value arrives here.
         /// </summary>
         private int? ucConsulta;

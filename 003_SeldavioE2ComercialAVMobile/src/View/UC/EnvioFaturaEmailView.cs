@@ -260,11 +260,11 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
                 };
                 await new UCController().EnvioEmail(envio);
 
-                string txt = $"Solicitação de envio da fatura por e-mail enviada com sucesso!\n" +
-                    $"Uma mensagem contendo um link de confirmação foi enviada para seu e-mail.\n" +
-                    $"Esta mensagem contém um link para você confirmar o pedido.\n" +
-                    $"Somente após essa confirmação o envio de faturas por e-mail será liberado.\n" +
-                    $"Caso o e-mail não seja recebido entre em contato com a empresa.";
+                string txt = "Solicitação de envio da fatura por e-mail enviada com sucesso!\n" +
+                    "Uma mensagem contendo um link de confirmação foi enviada para seu e-mail.\n" +
+                    "Esta mensagem contém um link para você confirmar o pedido.\n" +
+                    "Somente após essa confirmação o envio de faturas por e-mail será liberado.\n" +
+                    "Caso o e-mail não seja recebido entre em contato com a empresa.";
 
                 // The loading overlay is hidden before the alert so the message is not covered.
                 // The finally block hides it again, which covers the error path.

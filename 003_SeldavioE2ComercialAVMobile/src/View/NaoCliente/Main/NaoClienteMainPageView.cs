@@ -90,8 +90,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.NaoCliente.Main
                         PostosAtendimentoView postosAtendimento = new PostosAtendimentoView(false);
                         // If location permission is refused, the map page is dropped and nothing
                         // is pushed.
-                        bool flag = await postosAtendimento.GetPermissionLocationAsync();
-                        if (!flag)
+                        bool permissaoConcedida = await postosAtendimento.GetPermissionLocationAsync();
+                        if (!permissaoConcedida)
                         {
                             return;
                         }

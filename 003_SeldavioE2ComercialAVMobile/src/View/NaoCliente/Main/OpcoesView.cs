@@ -122,7 +122,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.NaoCliente.Main
         /// </summary>
         List<MenuItemOpcoes> GetItensMenu()
         {
-            var listMenu = new List<MenuItemOpcoes>
+            return new List<MenuItemOpcoes>
             {
                 new MenuItemOpcoes
                 {
@@ -137,7 +137,6 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.NaoCliente.Main
                     Menu = NavigateOpt.InfoAplicativo
                 }
             };
-            return listMenu;
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ using Seldavio.E2.Comercial.AV.Mobile.View.UC;
 
 namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
 {
-    public class AutoLeituraVew : UseContentPage
+    public class AutoLeituraView : UseContentPage
     {
         #region Components
         UseLabel lbTitulo;
@@ -34,7 +34,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.UC
         /// initComponent reads model.Fone to prefill the phone fields, and the fields must exist
         /// before Content places them.
         /// </summary>
-        public AutoLeituraVew() : base(TipoTitulo.ApelidoUC)
+        public AutoLeituraView() : base(TipoTitulo.ApelidoUC)
         {
             this.Padding = 0;
             this.buscaDadosUC();

@@ -274,8 +274,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.DesligamentoProgramado
                 if (value == null)
                     return FontAttributes.None;
 
-                bool isLigacao = (bool)value;
-                if (isLigacao)
+                bool negrito = (bool)value;
+                if (negrito)
                     return FontAttributes.Bold;
 
                 return FontAttributes.None;
