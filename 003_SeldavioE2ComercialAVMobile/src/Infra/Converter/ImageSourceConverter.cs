@@ -16,10 +16,6 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Converter
         }
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is ImageSource)
-            {
-                return (value as ImageSource).ToString();
-            }
             return value.ToString();
         }
     }

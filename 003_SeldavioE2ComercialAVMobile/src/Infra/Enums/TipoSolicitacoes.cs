@@ -8,7 +8,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Enums
         /// <summary>
         /// Solicitação do tipo Aferição de Medidor
         /// </summary>
-        AfericaooDeMedidor = 10,
+        AfericaoDeMedidor = 10,
 
         /// <summary>
         /// Solicitação do tipo Falta de Energia

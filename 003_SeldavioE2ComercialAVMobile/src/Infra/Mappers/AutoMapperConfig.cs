@@ -21,8 +21,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers
             {
                 // Each type pair has one profile per direction. When adding a mapping, register
                 // both directions so a round trip works.
-                x.AddProfile<DomainToModelIncerirLoginUcDto>();
-                x.AddProfile<ModelToDomainIncerirLoginUcDto>(); 
+                x.AddProfile<DomainToModelInserirLoginUcDto>();
+                x.AddProfile<ModelToDomainInserirLoginUcDto>(); 
 
                 x.AddProfile<DomainToModelUC>();
                 x.AddProfile<ModelToDomainUC>();
@@ -54,14 +54,14 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers
         }
     }
 
-    class DomainToModelIncerirLoginUcDto : Profile
+    class DomainToModelInserirLoginUcDto : Profile
     {
         public override string ProfileName
         {
-            get { return "DomainToModelIncerirLoginUcDto"; }
+            get { return "DomainToModelInserirLoginUcDto"; }
         }
 
-        public DomainToModelIncerirLoginUcDto()
+        public DomainToModelInserirLoginUcDto()
         {
             CreateMap<InserirLoginUcDto, InserirLoginUcDtoModel>();
 
@@ -108,14 +108,14 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Mappers
         }
     }
 
-    class ModelToDomainIncerirLoginUcDto : Profile
+    class ModelToDomainInserirLoginUcDto : Profile
     {
         public override string ProfileName
         {
-            get { return "ModelToDomainIncerirLoginUcDto"; }
+            get { return "ModelToDomainInserirLoginUcDto"; }
         }
 
-        public ModelToDomainIncerirLoginUcDto()
+        public ModelToDomainInserirLoginUcDto()
         {
             CreateMap<InserirLoginUcDtoModel, InserirLoginUcDto>();
         }

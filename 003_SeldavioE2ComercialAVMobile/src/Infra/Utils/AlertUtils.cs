@@ -30,7 +30,6 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Utils
 				dialogLoading.Dispose();
 				dialogLoading = null;
 			} 
-            return;
         }
 
         public static bool isLoadingVisible(){

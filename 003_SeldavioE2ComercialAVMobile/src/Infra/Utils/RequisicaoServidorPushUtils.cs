@@ -104,7 +104,6 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Utils
                 using (HttpClient client = new HttpClient(RequisicaoUtils.GetHttpClientHandler()))
                 {
                     SetPadraoHeader(client);
-                    SetPadraoHeader(client);
 
                     url = VariaveisAmbiente.ServidorPushApi + url;
 

@@ -18,7 +18,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Utils
 
         public static string GetDDD(string fone)
         {
-            fone = StringOnltNumbers(fone);
+            fone = StringOnlyNumbers(fone);
 
             if (fone.Length <= 9)
             {
@@ -32,7 +32,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Utils
 
         public static string GetFone(string fone)
         {
-            fone = StringOnltNumbers(fone);
+            fone = StringOnlyNumbers(fone);
 
             if (fone.Length <= 9)
             {
@@ -44,7 +44,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Utils
             }
         }
 
-        public static string StringOnltNumbers(string str)
+        public static string StringOnlyNumbers(string str)
         {
             if (str == null)
                 return "";

@@ -19,7 +19,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Utils
 
         public static string AppVersao = "1.8.0.0";
 
-        public static string LogoPaginaPrincial = "ImgLogoTelaInicial";
+        public static string LogoPaginaPrincipal = "ImgLogoTelaInicial";
 
         public static bool EmpresaCuidaIluminacaoPublica = false;
 

@@ -64,7 +64,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.DetalhesAtendimento
            };
             // The protocol text comes from CodigoAtendWeb through a converter. Tapping the label
             // opens the request history for that same code.
-            lbProtocolo.SetBinding(Label.TextProperty, new Binding("CodigoAtendWeb", converter: new AtendProcoloConverter()));
+            lbProtocolo.SetBinding(Label.TextProperty, new Binding("CodigoAtendWeb", converter: new AtendProtocoloConverter()));
             lbProtocolo.Clicked += LbProtocolo_Clicked;
             lbStatus = new UseLabel()
             {

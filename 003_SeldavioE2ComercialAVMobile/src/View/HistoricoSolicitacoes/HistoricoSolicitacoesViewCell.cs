@@ -67,7 +67,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.HistoricoSolicitacoes
             // The converter formats the protocol code for display only; the click handler still
             // passes the raw CodigoAtendWeb.
             lbProtocolo.SetBinding(UseLabel.TextProperty, "CodigoAtendWeb",
-                converter: new AtendProcoloConverter());
+                converter: new AtendProtocoloConverter());
             lbProtocolo.Clicked += lbProtocolo_Clicked;
 
             lbIniciadoEm = new UseLabel

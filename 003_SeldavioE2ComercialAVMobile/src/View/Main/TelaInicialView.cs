@@ -127,7 +127,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Main
                 {
                     new UseImage(true)
                     {
-                        Source = VariaveisTheme.LogoPaginaPrincial,
+                        Source = VariaveisTheme.LogoPaginaPrincipal,
                         VerticalOptions = LayoutOptions.Start,
                         HorizontalOptions = LayoutOptions.FillAndExpand,
                         Aspect = Aspect.AspectFit

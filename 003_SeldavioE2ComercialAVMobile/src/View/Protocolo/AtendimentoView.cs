@@ -250,10 +250,10 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Protocolo
                 FontAttributes = Xamarin.Forms.FontAttributes.Italic,
                 TextColor = VariaveisTheme.CorTheme
             };
-            // Shows CodigoAtendWeb formatted by AtendProcoloConverter. It is the only label that
+            // Shows CodigoAtendWeb formatted by AtendProtocoloConverter. It is the only label that
             // reacts to taps; the others set InputTransparent so a tap on them falls through to
             // row selection.
-            lbProtocolo.SetBinding(Label.TextProperty, new Binding("CodigoAtendWeb", converter: new AtendProcoloConverter()));
+            lbProtocolo.SetBinding(Label.TextProperty, new Binding("CodigoAtendWeb", converter: new AtendProtocoloConverter()));
             lbProtocolo.Clicked += lbProtocolo_Clicked;
 
             lbStatus = new UseLabel()

@@ -54,7 +54,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseContentPage
                         Title = "Sem UC";
                     break;
                 case TipoTitulo.NomeCoop:
-                    Title = string.Format("{0}", "COOPERATIVA-D");
+                    Title = "COOPERATIVA-D";
                     break;
             }
         }

@@ -10,14 +10,14 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseImage
         public event EventHandler Clicked;
         public object Tag { get; set; }
         /// <summary>
-        /// With tapAvalible false, no recognizer is attached and Clicked never fires.
+        /// With tapAvailable false, no recognizer is attached and Clicked never fires.
         /// </summary>
-        public UseImage(bool tapAvalible = true)
+        public UseImage(bool tapAvailable = true)
         {
             // ResizeEnable starts false. This class only stores it.
             ResizeEnable = false;
 
-            if (tapAvalible)
+            if (tapAvailable)
             {
                 var tapGestureRecognizer = new TapGestureRecognizer();
                 tapGestureRecognizer.Tapped += tapGesture_Tapped;

@@ -7,7 +7,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseRoundedBox
         /// <summary>
         /// A bindable double that defaults to 0.0 and flows one way.
         /// </summary>
-        public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create("CornerRadius", typeof(double), typeof(UseRoundedBox), 0.0, BindingMode.OneWay, null, null, null, null);
+        public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create("CornerRadius", typeof(double), typeof(UseRoundedBox), 0.0);
 
         public double CornerRadius
         {

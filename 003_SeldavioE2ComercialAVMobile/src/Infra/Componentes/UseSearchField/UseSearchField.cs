@@ -151,10 +151,10 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseSearchField
                     ItemTemplate = new DataTemplate(() =>
                     {
                         // Detail is null, so each cell shows only the DisplayMember text.
-                        UseStripedTextCell e = new UseStripedTextCell() { Detail = null, TextColor = VariaveisTheme.CorLabelTexto };
+                        UseStripedTextCell celula = new UseStripedTextCell() { Detail = null, TextColor = VariaveisTheme.CorLabelTexto };
                         // Binds the same property the filter searches.
-                        e.SetBinding(TextCell.TextProperty, this.searchField.DisplayMember);
-                        return e;
+                        celula.SetBinding(TextCell.TextProperty, this.searchField.DisplayMember);
+                        return celula;
                     })
                 };
 

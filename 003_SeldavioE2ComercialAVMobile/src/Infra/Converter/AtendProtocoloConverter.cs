@@ -8,7 +8,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Infra.Converter
     /// Shows an attendance code as its protocol (Utils.FormatterProtocolo); null shows as empty
     /// text.
     /// </summary>
-    public class AtendProcoloConverter : IValueConverter
+    public class AtendProtocoloConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
