@@ -34,7 +34,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Home
         private UseTileHome tilePostosAtendimento;
         private UseTileHome tileFaleConosco;
         private UseTitle titleHome;
-        private Grid griDadosBase;
+        private Grid gridDadosBase;
         private Grid gridTileEsquerda;
         private Grid gridTileDireita;
 
@@ -79,7 +79,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Home
             };
 
             stackLayout.Children.Add(titleHome);
-            stackLayout.Children.Add(griDadosBase);
+            stackLayout.Children.Add(gridDadosBase);
 
             conteiner.Content = stackLayout;
 
@@ -88,7 +88,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Home
 
         /// <summary>
         /// The order matters. The tiles must exist before the grids place them, and both grids must
-        /// exist before they are added to griDadosBase.
+        /// exist before they are added to gridDadosBase.
         /// </summary>
         private void initComponent()
         {
@@ -102,7 +102,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Home
 
             // Two equal star columns split the width evenly between the left and right tile
             // groups.
-            griDadosBase = new Grid()
+            gridDadosBase = new Grid()
             {
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -116,8 +116,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Home
                  }
             };
 
-            griDadosBase.Children.Add(gridTileEsquerda, 0, 0);
-            griDadosBase.Children.Add(gridTileDireita, 1, 0);
+            gridDadosBase.Children.Add(gridTileEsquerda, 0, 0);
+            gridDadosBase.Children.Add(gridTileDireita, 1, 0);
         }
 
         /// <summary>
@@ -457,10 +457,10 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Home
             var objController = new UCController();
 
             // Verificando o endereço de Email
-            var objDadosCadastrau = objController.BuscaDadosCadastraisUC(VariaveisAmbiente.UCLogada.Uc.CodigoUc);
-            objDadosCadastrau.Email = objDadosCadastrau.Email?.Trim();
+            var objDadosCadastrais = objController.BuscaDadosCadastraisUC(VariaveisAmbiente.UCLogada.Uc.CodigoUc);
+            objDadosCadastrais.Email = objDadosCadastrais.Email?.Trim();
 
-            await App.MainPageView.OpenInNavigation(new EnvioFaturaEmailView(objDadosCadastrau), false);
+            await App.MainPageView.OpenInNavigation(new EnvioFaturaEmailView(objDadosCadastrais), false);
         }
         #endregion
 
@@ -470,7 +470,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Home
         /// </summary>
         public void AtualizaNotificacoes()
         {
-            bool bComNotificacao = VariaveisAmbiente.DashboardInfo != null && VariaveisAmbiente.DashboardInfo.QtdeNotificacoes > 0 ? true : false;
+            bool bComNotificacao = VariaveisAmbiente.DashboardInfo != null && VariaveisAmbiente.DashboardInfo.QtdeNotificacoes > 0;
             titleHome.SetImage(bComNotificacao ? "ImgNotificacaoPendente" : "ImgNotificacao");
         }
 

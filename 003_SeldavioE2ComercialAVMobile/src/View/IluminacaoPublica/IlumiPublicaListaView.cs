@@ -20,7 +20,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
     {
         UseLabel lbExplicacao;
         UseEntry entryBuscar;
-        UseListView UseListView;
+        UseListView listViewResponsaveis;
         List<Model.IlumiPublicaModel> listaDeResponsaveis;
         /// <summary>
         /// The flag only picks the header title type: true shows the ApelidoUC title, false the
@@ -340,7 +340,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
 
             // HasUnevenRows lets each row size to its cell's Auto-height grid. Without it, the
             // three-line label stack could be clipped to a fixed row height.
-            UseListView = new UseListView
+            listViewResponsaveis = new UseListView
             {
 
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -353,7 +353,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
 
             // Selection is only used to clear itself. Calls are started from the cell's phone icon
             // and number, not from tapping the row.
-            UseListView.ItemSelected += UseListView_ItemSelected;
+            listViewResponsaveis.ItemSelected += listViewResponsaveis_ItemSelected;
 
             entryBuscar = new UseEntry
             {
@@ -378,13 +378,13 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
             {
                 // A new filtered list is assigned on every keystroke. The master list is left as
                 // it is, so deleting characters widens the results again.
-                UseListView.ItemsSource = listaDeResponsaveis.Where(x => Utils.RemoveAcentos(x.NomeCidade.Trim().ToLower()).Contains(Utils.RemoveAcentos(entryBuscar.Text.Trim().ToLower()))).ToList();
+                listViewResponsaveis.ItemsSource = listaDeResponsaveis.Where(x => Utils.RemoveAcentos(x.NomeCidade.Trim().ToLower()).Contains(Utils.RemoveAcentos(entryBuscar.Text.Trim().ToLower()))).ToList();
             }
             else
             {
                 // The original list instance is reassigned rather than a copy, and it holds all 37
                 // towns.
-                UseListView.ItemsSource = listaDeResponsaveis;
+                listViewResponsaveis.ItemsSource = listaDeResponsaveis;
             }
         }
 
@@ -393,7 +393,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
         /// return stops that second call from recursing, and clearing the selection keeps rows from
         /// staying highlighted.
         /// </summary>
-        private void UseListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void listViewResponsaveis_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             if (e.SelectedItem == null) return;
             (sender as UseListView).SelectedItem = null;
@@ -409,7 +409,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
                 {
                     lbExplicacao,
                     entryBuscar,
-                    UseListView
+                    listViewResponsaveis
                 }
             };
             // The title sits outside the padded stack, and the page Padding is set to 0, so the

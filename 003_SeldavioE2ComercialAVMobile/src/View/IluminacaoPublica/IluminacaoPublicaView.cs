@@ -34,8 +34,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
 
         private bool cliente;
 
-        private List<Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes.Regiao> listaDeRegioes;
-        private List<Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes.Bairros> listaDeBairros;
+        private List<Regiao> listaDeRegioes;
+        private List<Bairros> listaDeBairros;
 
         public IluminacaoPublicaView(bool _cliente = true)
             : base(TipoTitulo.Personalizado)
@@ -86,16 +86,16 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
                 // Only reached when the page was opened for a customer; it reads
                 // VariaveisAmbiente.UCLogada.Uc without a null check, while enviarSolicitacao does
                 // check UCLogada for null.
-                Seldavio.E2.Comercial.AV.Mobile.Model.UcModel UC = new UCController().BuscaDadosUC(Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.VariaveisAmbiente.UCLogada.Uc.CodigoUc);
-                entryRequerente.Text = UC.Nome;
-                entryEmail.Text = UC.Email?.Trim();
-                entryEndereco.Text = UC.Endereco;
+                Model.UcModel dadosUc = new UCController().BuscaDadosUC(VariaveisAmbiente.UCLogada.Uc.CodigoUc);
+                entryRequerente.Text = dadosUc.Nome;
+                entryEmail.Text = dadosUc.Email?.Trim();
+                entryEndereco.Text = dadosUc.Endereco;
                 // The stored phone is a single string split into area code and number, the reverse
                 // of the concatenation done when sending.
-                entryTelefoneDDD.Text = Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.Utils.GetDDD(UC.Fone);
-                entryTelefoneNum.Text = Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.Utils.GetFone(UC.Fone);
-                entryCelularDDD.Text = Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.Utils.GetDDD(UC.FoneCelular);
-                entryCelularNum.Text = Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.Utils.GetFone(UC.FoneCelular);
+                entryTelefoneDDD.Text = Utils.GetDDD(dadosUc.Fone);
+                entryTelefoneNum.Text = Utils.GetFone(dadosUc.Fone);
+                entryCelularDDD.Text = Utils.GetDDD(dadosUc.FoneCelular);
+                entryCelularNum.Text = Utils.GetFone(dadosUc.FoneCelular);
             }
         }
 
@@ -340,8 +340,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
 
                 // A protocol number is obtained before the request is built; if sending fails
                 // afterwards, that number is not used by this code again.
-                Seldavio.E2.Comercial.AV.Mobile.Model.AtendWebDTO atendWebDTO = await new ProtocoloController().GetProtocolo(false);
-                Seldavio.E2.Comercial.AV.Mobile.Model.Solicitacoes solicitacao = new Seldavio.E2.Comercial.AV.Mobile.Model.Solicitacoes
+                Model.AtendWebDTO atendWebDTO = await new ProtocoloController().GetProtocolo(false);
+                Model.Solicitacoes solicitacao = new Model.Solicitacoes
                 {
                     Tipo = TipoSolicitacoes.ReparoIluminacaoPublica,
                     CodigoRegiao = (searchFieldCidade.SelectedItem as Regiao).CodigoRegiao,
@@ -358,10 +358,10 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.IluminacaoPublica
                 };
                 // A logged-in unit overrides the null CodigoUc and CodigoLogin even when the page
                 // was opened with _cliente false.
-                if (Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.VariaveisAmbiente.UCLogada != null)
+                if (VariaveisAmbiente.UCLogada != null)
                 {
-                    solicitacao.CodigoUc = Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.VariaveisAmbiente.UCLogada.Uc.CodigoUc;
-                    solicitacao.CodigoLogin = Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.VariaveisAmbiente.UCLogada.Login.CodigoLogin;
+                    solicitacao.CodigoUc = VariaveisAmbiente.UCLogada.Uc.CodigoUc;
+                    solicitacao.CodigoLogin = VariaveisAmbiente.UCLogada.Login.CodigoLogin;
                 }
 
                 var solicitacaoRetorno = await new SolicitacoesController().FazerSolicitacao(solicitacao);

@@ -46,7 +46,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.InformacoesAplicativo
 
             Padding = 0;
 
-            StackLayout slCotent = new StackLayout()
+            StackLayout slContent = new StackLayout()
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -80,7 +80,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.InformacoesAplicativo
                 }
             };
 
-            Content = slCotent;
+            Content = slContent;
         }
 
         void InitComponent()

@@ -15,7 +15,6 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
 using Seldavio.E2.Comercial.AV.Mobile.Model;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Classes;
 using Xamarin.Forms;
-using static Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.Utils;
 
 namespace Seldavio.E2.Comercial.AV.Mobile.View.InformarFaltaEnergia
 {
@@ -105,10 +104,10 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.InformarFaltaEnergia
                 entryRequerente.Text = model.Nome;
                 entryEmail.Text = model.Email?.Trim();
                 entryEndereco.Text = model.Endereco;
-                entryTelefoneDDD.Text = Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.Utils.GetDDD(model.Fone);
-                entryTelefoneNum.Text = Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.Utils.GetFone(model.Fone);
-                entryCelularDDD.Text = Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.Utils.GetDDD(model.FoneCelular);
-                entryCelularNum.Text = Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.Utils.GetFone(model.FoneCelular);
+                entryTelefoneDDD.Text = Utils.GetDDD(model.Fone);
+                entryTelefoneNum.Text = Utils.GetFone(model.Fone);
+                entryCelularDDD.Text = Utils.GetDDD(model.FoneCelular);
+                entryCelularNum.Text = Utils.GetFone(model.FoneCelular);
 
                 // First throws when the customer's CodigoRegiao is not in the loaded regions; the
                 // customer data therefore has to match a region returned by RecuperarRegioes.
@@ -258,7 +257,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.InformarFaltaEnergia
 
         void lbTelefoneEmergencia_Clicked(object sender, EventArgs e)
         {
-            new Seldavio.E2.Comercial.AV.Mobile.Infra.Utils.Utils().DiscarNumeroTelefone(VariaveisTheme.Empresa.TelEmergencia);
+            new Utils().DiscarNumeroTelefone(VariaveisTheme.Empresa.TelEmergencia);
         }
 
         void initLayout()

@@ -17,7 +17,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
     public class AvatarSelecaoPopupView : PopupPage
     {
         StackLayout stackMain;
-        Infra.Componentes.UseListView.UseListView listViewAvatares;
+        UseListView listViewAvatares;
         UseImage imgBtnFechar;
         UseLabel lbTitulo;
 
@@ -57,7 +57,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             };
             imgBtnFechar.Clicked += ImgBtnFechar_Clicked;
 
-            listViewAvatares = new Infra.Componentes.UseListView.UseListView()
+            listViewAvatares = new UseListView()
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,

@@ -12,6 +12,7 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Utils;
 using Seldavio.E2.Comercial.AV.Mobile.Model;
 using Seldavio.E2.Comercial.AV.Mobile.Repositorio.Infra;
 using Seldavio.E2.Comercial.AV.Mobile.View.FAQ;
+using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 
 namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
@@ -246,15 +247,15 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
 
         private UseEntry GetEntryForEmail()
         {
-            UseEntry entrySenha = new UseEntry()
+            UseEntry entryEmail = new UseEntry()
             {
                 Placeholder = "E-mail",
                 TipoCampo = TipoCampo.Email
             };
 
-            entrySenha.SetBinding(Entry.TextProperty, "Email");
+            entryEmail.SetBinding(Entry.TextProperty, "Email");
 
-            return entrySenha;
+            return entryEmail;
         }
 
         /// <summary>
@@ -570,11 +571,10 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
                 // message for the user.
                 autenticacaoController.ValidaInformacoesLogin(loginDto);
 
-                InfoLogin infoLoginParaEnviarAPI = new InfoLogin();
                 // A clone is sent so the encrypted password never replaces the plain text bound to
                 // the password field; if the call fails and the user retries, the value is
                 // encrypted only once.
-                infoLoginParaEnviarAPI = ((InfoLogin)loginDto.Clone());
+                InfoLogin infoLoginParaEnviarAPI = (InfoLogin)loginDto.Clone();
                 infoLoginParaEnviarAPI.Senha = CriptografiaE2.Criptografar(infoLoginParaEnviarAPI.Senha);
 
                 InserirLoginUcDtoModel infoUC = await autenticacaoController.ExecutaAutenticacao(infoLoginParaEnviarAPI);
@@ -639,7 +639,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             AvatarSelecaoPopupView popupEditar = new AvatarSelecaoPopupView(this);
             // The push is not awaited, so the tap handler returns at once while the popup animates
             // in.
-            Rg.Plugins.Popup.Extensions.NavigationExtension.PushPopupAsync(this.Navigation, popupEditar, true);
+            Navigation.PushPopupAsync(popupEditar, true);
         }
     }
 }

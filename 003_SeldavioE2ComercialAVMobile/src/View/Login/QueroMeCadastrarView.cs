@@ -23,7 +23,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
     public class QueroMeCadastrarView : UseContentPage, IPopupAvatarSelecao
     {
         private DadosCadastroDTO dadosCadastroDTO;
-        private Grid gridDadosDadastro;
+        private Grid gridDadosCadastro;
         private UseEntry entryNome;
         private UseEntry entryEmail;
         private UseEntry entryConfEmail;
@@ -64,7 +64,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
                 Padding = 10,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
-                Content = gridDadosDadastro
+                Content = gridDadosCadastro
             };
 
             Content = scrollView;
@@ -75,11 +75,11 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             var tipoLogin = VariaveisAmbiente.Authorization.TipoLogin;
             UseEntry entryUc = null;
             UseEntry entryDigito = null;
-            int indColuna = 0;
+            int indLinha = 0;
 
             // Twelve Auto rows cover the largest layout: UC, digit, 7 common fields, nickname,
             // avatar and the button. For example, UCDigitoeSenha uses rows 0 to 11.
-            gridDadosDadastro = new Grid
+            gridDadosCadastro = new Grid
             {
                 VerticalOptions = LayoutOptions.Start,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -107,29 +107,29 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
                 }
             };
 
-            // indColuna is used as the row index. Row 0 is the UC field, or row 1 the check digit,
+            // indLinha is the row index. Row 0 is the UC field, or row 1 the check digit,
             // only for UC-based login types, so every later field shifts down by one or two rows.
             if (tipoLogin == TipoLogin.UCeSenha)
             {
                 entryUc = GetEntryForUC();
 
-                gridDadosDadastro.Children.Add(new UseLabel { Text = "UC" }, 0, indColuna);
-                gridDadosDadastro.Children.Add(entryUc, 1, indColuna);
-                indColuna++;
+                gridDadosCadastro.Children.Add(new UseLabel { Text = "UC" }, 0, indLinha);
+                gridDadosCadastro.Children.Add(entryUc, 1, indLinha);
+                indLinha++;
             }
             else if (tipoLogin == TipoLogin.UCDigitoeSenha)
             {
                 entryUc = GetEntryForUC();
 
-                gridDadosDadastro.Children.Add(new UseLabel { Text = "UC" }, 0, indColuna);
-                gridDadosDadastro.Children.Add(entryUc, 1, indColuna);
-                indColuna++;
+                gridDadosCadastro.Children.Add(new UseLabel { Text = "UC" }, 0, indLinha);
+                gridDadosCadastro.Children.Add(entryUc, 1, indLinha);
+                indLinha++;
 
                 entryDigito = GetEntryForDigito();
 
-                gridDadosDadastro.Children.Add(new UseLabel { Text = "Dígito" }, 0, indColuna);
-                gridDadosDadastro.Children.Add(entryDigito, 1, indColuna);
-                indColuna++;
+                gridDadosCadastro.Children.Add(new UseLabel { Text = "Dígito" }, 0, indLinha);
+                gridDadosCadastro.Children.Add(entryDigito, 1, indLinha);
+                indLinha++;
             }
 
             entryNome = new UseEntry()
@@ -139,9 +139,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             };
             entryNome.SetBinding(Entry.TextProperty, "Nome");
 
-            gridDadosDadastro.Children.Add(new UseLabel { Text = "Nome" }, 0, indColuna);
-            gridDadosDadastro.Children.Add(entryNome, 1, indColuna);
-            indColuna++;
+            gridDadosCadastro.Children.Add(new UseLabel { Text = "Nome" }, 0, indLinha);
+            gridDadosCadastro.Children.Add(entryNome, 1, indLinha);
+            indLinha++;
 
             entryEmail = new UseEntry()
             {
@@ -150,9 +150,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             };
             entryEmail.SetBinding(Entry.TextProperty, "Email");
 
-            gridDadosDadastro.Children.Add(new UseLabel { Text = "E-mail" }, 0, indColuna);
-            gridDadosDadastro.Children.Add(entryEmail, 1, indColuna);
-            indColuna++;
+            gridDadosCadastro.Children.Add(new UseLabel { Text = "E-mail" }, 0, indLinha);
+            gridDadosCadastro.Children.Add(entryEmail, 1, indLinha);
+            indLinha++;
 
             entryConfEmail = new UseEntry()
             {
@@ -161,9 +161,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             };
             entryConfEmail.SetBinding(Entry.TextProperty, "ConfEmail");
 
-            gridDadosDadastro.Children.Add(new UseLabel { Text = "Confirmar e-mail" }, 0, indColuna);
-            gridDadosDadastro.Children.Add(entryConfEmail, 1, indColuna);
-            indColuna++;
+            gridDadosCadastro.Children.Add(new UseLabel { Text = "Confirmar e-mail" }, 0, indLinha);
+            gridDadosCadastro.Children.Add(entryConfEmail, 1, indLinha);
+            indLinha++;
 
             pickerTpPessoa = new UsePicker()
             {
@@ -176,9 +176,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             pickerTpPessoa.SetBinding(UsePicker.ValueProperty, "TipoPessoa");
             pickerTpPessoa.SelectedIndexChanged += pickerTpPessoa_SelectedIndexChanged;
 
-            gridDadosDadastro.Children.Add(new UseLabel { Text = "Tipo de pessoa" }, 0, indColuna);
-            gridDadosDadastro.Children.Add(pickerTpPessoa, 1, indColuna);
-            indColuna++;
+            gridDadosCadastro.Children.Add(new UseLabel { Text = "Tipo de pessoa" }, 0, indLinha);
+            gridDadosCadastro.Children.Add(pickerTpPessoa, 1, indLinha);
+            indLinha++;
 
             entryCPFCNPJ = new UseEntry()
             {
@@ -191,9 +191,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
 
             labelCNPJCPF = new UseLabel { Text = "CPF" };
 
-            gridDadosDadastro.Children.Add(labelCNPJCPF, 0, indColuna);
-            gridDadosDadastro.Children.Add(entryCPFCNPJ, 1, indColuna);
-            indColuna++;
+            gridDadosCadastro.Children.Add(labelCNPJCPF, 0, indLinha);
+            gridDadosCadastro.Children.Add(entryCPFCNPJ, 1, indLinha);
+            indLinha++;
 
             datePickerDataCadastro = new UseDatePicker()
             {
@@ -203,9 +203,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
 
             labelDataCadastro = new UseLabel { Text = "Data de cadastro" };
 
-            gridDadosDadastro.Children.Add(labelDataCadastro, 0, indColuna);
-            gridDadosDadastro.Children.Add(datePickerDataCadastro, 1, indColuna);
-            indColuna++;
+            gridDadosCadastro.Children.Add(labelDataCadastro, 0, indLinha);
+            gridDadosCadastro.Children.Add(datePickerDataCadastro, 1, indLinha);
+            indLinha++;
 
             entrySenha = new UseEntry()
             {
@@ -214,9 +214,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
             };
             entrySenha.SetBinding(Entry.TextProperty, "Senha");
 
-            gridDadosDadastro.Children.Add(new UseLabel { Text = "Senha" }, 0, indColuna);
-            gridDadosDadastro.Children.Add(entrySenha, 1, indColuna);
-            indColuna++;
+            gridDadosCadastro.Children.Add(new UseLabel { Text = "Senha" }, 0, indLinha);
+            gridDadosCadastro.Children.Add(entrySenha, 1, indLinha);
+            indLinha++;
 
             entryConfSenha = new UseEntry()
             {
@@ -226,9 +226,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
 
             entryConfSenha.SetBinding(Entry.TextProperty, "ConfSenha");
 
-            gridDadosDadastro.Children.Add(new UseLabel { Text = "Confirmar senha" }, 0, indColuna);
-            gridDadosDadastro.Children.Add(entryConfSenha, 1, indColuna);
-            indColuna++;
+            gridDadosCadastro.Children.Add(new UseLabel { Text = "Confirmar senha" }, 0, indLinha);
+            gridDadosCadastro.Children.Add(entryConfSenha, 1, indLinha);
+            indLinha++;
 
             // Must run after the CPF/CNPJ entry and both labels exist, because the handler touches
             // all three. It is called by hand with a null sender so the first-load state matches
@@ -268,9 +268,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
 
                 entryApelido.SetBinding(Entry.TextProperty, "Apelido");
 
-                gridDadosDadastro.Children.Add(new UseLabel { Text = "Apelido" }, 0, indColuna);
-                gridDadosDadastro.Children.Add(entryApelido, 1, indColuna);
-                indColuna++;
+                gridDadosCadastro.Children.Add(new UseLabel { Text = "Apelido" }, 0, indLinha);
+                gridDadosCadastro.Children.Add(entryApelido, 1, indLinha);
+                indLinha++;
 
                 imgAvatar = new UseImage(true)
                 {
@@ -283,9 +283,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
                 imgAvatar.SetBinding(UseImage.SourceProperty, "ImageSourceAvatar");
                 imgAvatar.Clicked += imgAvatar_Clicked;
 
-                gridDadosDadastro.Children.Add(new UseLabel { Text = "Avatar" }, 0, indColuna);
-                gridDadosDadastro.Children.Add(imgAvatar, 1, indColuna);
-                indColuna++;
+                gridDadosCadastro.Children.Add(new UseLabel { Text = "Avatar" }, 0, indLinha);
+                gridDadosCadastro.Children.Add(imgAvatar, 1, indLinha);
+                indLinha++;
 
                 // On e-mail login this link is never set, so confirm password stays the last entry
                 // in the chain.
@@ -300,7 +300,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
                 Command = new Command(() => CommandCadastrar())
             };
 
-            gridDadosDadastro.Children.Add(btnGravar, 1, indColuna);
+            gridDadosCadastro.Children.Add(btnGravar, 1, indLinha);
         }
 
         private void imgAvatar_Clicked(object sender, EventArgs e)

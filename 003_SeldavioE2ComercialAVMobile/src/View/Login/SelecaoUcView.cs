@@ -22,7 +22,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
         private UseListView listViewUnidades;
         private ToolbarItem toolBarAdd;
 
-        private bool removerBtnTollBar = true;
+        private bool removerBtnToolBar = true;
 
         private bool isSelecaoParaLogin;
 
@@ -133,7 +133,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
                  toolBarAdd = null;
 
                  //adiciona os botões novamente (algumas rotas nao permitem a chamada do OnDisappearing
-                 if (removerBtnTollBar) //indica que a tela chamou para realizar esta operação, é utilizado quando a opção é chamada por tela para tela, ou seja, quando esta tela esta indo para outra e nao voltando para a tela raiz. O uso em demasia faz a tollbar_button ficar duplicada.
+                 if (removerBtnToolBar) //indica que a tela chamou para realizar esta operação, é utilizado quando a opção é chamada por tela para tela, ou seja, quando esta tela esta indo para outra e nao voltando para a tela raiz. O uso em demasia faz a tollbar_button ficar duplicada.
                  {
                      // The Contains check keeps the protocol button from being added twice when
                      // OnDisappearing runs more than once on the way back to the root page.
@@ -163,9 +163,9 @@ namespace Seldavio.E2.Comercial.AV.Mobile.View.Login
                 // push, does not put the protocol toolbar button back on the main page. It is set
                 // back to true once the push completes, so later departures restore the button
                 // again.
-                removerBtnTollBar = false;
+                removerBtnToolBar = false;
                 await Navigation.PushAsync(new LoginView(true, this));
-                removerBtnTollBar = true;
+                removerBtnToolBar = true;
             }
             catch (Exception ex)
             {
