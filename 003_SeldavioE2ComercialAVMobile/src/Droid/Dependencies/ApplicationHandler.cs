@@ -47,7 +47,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies
                         break;
                 }
 
-                ((Activity) (MainActivity.CurrentContext as MainActivity)).ActionBar.SetIcon(intId);
+                (MainActivity.CurrentContext as MainActivity).ActionBar.SetIcon(intId);
             }
             catch (Exception ex)
             {

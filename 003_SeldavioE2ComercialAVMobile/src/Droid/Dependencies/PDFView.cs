@@ -28,20 +28,20 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Dependencies
             if (!file.Exists())
                 throw new Exception("Arquivo não encontrado");
 
-            global::Android.Net.Uri photoUri;
+            global::Android.Net.Uri fileUri;
             try
             {
-                photoUri = FileProvider.GetUriForFile(appContext, authorities + ".fileprovider", file);
+                fileUri = FileProvider.GetUriForFile(appContext, authorities + ".fileprovider", file);
             }
             catch (Exception ex)
             {
-                photoUri = global::Android.Net.Uri.FromFile(file);
+                fileUri = global::Android.Net.Uri.FromFile(file);
             }
 
-            appContext.GrantUriPermission(authorities, photoUri, ActivityFlags.GrantReadUriPermission);
+            appContext.GrantUriPermission(authorities, fileUri, ActivityFlags.GrantReadUriPermission);
 
             Intent intent = new Intent(Intent.ActionView);
-            intent.SetDataAndType(photoUri, "application/pdf");
+            intent.SetDataAndType(fileUri, "application/pdf");
             // The read grant on the intent lets the chosen viewer open the content Uri.
             intent.SetFlags(ActivityFlags.NewTask
                 | ActivityFlags.NewDocument

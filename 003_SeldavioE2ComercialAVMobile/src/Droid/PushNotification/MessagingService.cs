@@ -25,7 +25,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.PushNotification
         public override void OnMessageReceived(RemoteMessage message)
         {
             IDictionary<string, string> dataPayload = message.Data;
-            RemoteMessage.Notification body = message.GetNotification();
+            RemoteMessage.Notification notification = message.GetNotification();
 
             string notificationMessage, title;
             Dictionary<string, string> payload = new Dictionary<string, string>();
@@ -42,7 +42,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.PushNotification
                 payload.Add("Origem", dataPayload["Origem"]);
                 payload.Add("CodigoOrigem", dataPayload["CodigoOrigem"]);
             }
-            else if (body != null)
+            else if (notification != null)
             {
                 notificationMessage = message.GetNotification().Body;
                 title = message.GetNotification().Title;

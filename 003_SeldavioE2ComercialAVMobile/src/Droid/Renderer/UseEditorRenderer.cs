@@ -3,7 +3,6 @@ using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseEditor;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AndroidText = Android.Text;
-using AndroidWiget = Android.Widget;
 
 [assembly: ExportRenderer(typeof(UseEditor), typeof(Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer.UseEditorRenderer))]
 
@@ -63,7 +62,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                     Text = Text.Substring(0, this.editor.MaxLength);
                     // The cursor is put back after the last kept character.
                     Control.Text = Text;
-                    ((AndroidWiget.EditText)Control).SetSelection(Text.Length);
+                    Control.SetSelection(Text.Length);
                 }
             }
             finally

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using AndroidWiget = Android.Widget;
+using AndroidWidget = Android.Widget;
 using Seldavio.E2.Comercial.AV.Mobile.Infra.Componentes.UseEntry;
 using AndroidText = Android.Text;
 using System.Text.RegularExpressions;
@@ -67,7 +67,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                                             Android.Views.InputMethods.ImeAction.Done;
         }
 
-        void Control_EditorAction(object sender, AndroidWiget.TextView.EditorActionEventArgs e)
+        void Control_EditorAction(object sender, AndroidWidget.TextView.EditorActionEventArgs e)
         {
             if(this.entry == null)
             {
@@ -97,7 +97,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                 {
                     Text = Text.Substring(0, this.entry.MaxLength);
                     Control.Text = Text;
-                    ((AndroidWiget.EditText)Control).SetSelection(Text.Length);
+                    Control.SetSelection(Text.Length);
                     return;
                 }
 
@@ -116,7 +116,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                             // example, "ab1" with a letters-only pattern and Start 2 becomes "ab".
                             int cursorPosition = e.Start;
                             Control.Text = Text.Remove(cursorPosition, e.AfterCount);
-                            ((AndroidWiget.EditText)Control).SetSelection(cursorPosition);
+                            Control.SetSelection(cursorPosition);
                         }
                     }
                 }

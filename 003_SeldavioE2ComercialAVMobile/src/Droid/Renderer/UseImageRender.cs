@@ -90,10 +90,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                             if (!mScaleDetector.IsInProgress)
                             {
                                 // Remember where we started (for dragging)
-                                float x1 = e.GetX();
-                                float y1 = e.GetY();
-                                mLastTouchX = x1;
-                                mLastTouchY = y1;
+                                mLastTouchX = e.GetX();
+                                mLastTouchY = e.GetY();
 
                                 mActivePointerId = e.GetPointerId(0);
                             }
@@ -103,10 +101,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                             if (mScaleDetector.IsInProgress)
                             {
                                 // Save the ongoing focal point
-                                float x2 = mScaleDetector.FocusX;
-                                float y2 = mScaleDetector.FocusY;
-                                mLastGestureX = x2;
-                                mLastGestureY = y2;
+                                mLastGestureX = mScaleDetector.FocusX;
+                                mLastGestureY = mScaleDetector.FocusY;
                             }
                             break;
 
@@ -118,11 +114,11 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                                 // Find the index of the active pointer and fetch its position
                                 int pointerIndex = e.FindPointerIndex(mActivePointerId);
 
-                                float x3 = e.GetX(pointerIndex);
-                                float y3 = e.GetY(pointerIndex);
+                                float touchX = e.GetX(pointerIndex);
+                                float touchY = e.GetY(pointerIndex);
 
-                                float dx = x3 - mLastTouchX;
-                                float dy = y3 - mLastTouchY;
+                                float dx = touchX - mLastTouchX;
+                                float dy = touchY - mLastTouchY;
 
                                 mPosX += dx;
                                 mPosY += dy;
@@ -130,17 +126,17 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                                 Invalidate();
 
                                 // Remember this touch position for the next move event
-                                mLastTouchX = x3;
-                                mLastTouchY = y3;
+                                mLastTouchX = touchX;
+                                mLastTouchY = touchY;
                             }
                             else
                             {
                                 // Get the current focal point
-                                float x4 = mScaleDetector.FocusX;
-                                float y4 = mScaleDetector.FocusY;
+                                float focusX = mScaleDetector.FocusX;
+                                float focusY = mScaleDetector.FocusY;
 
-                                float fdx = x4 - mLastGestureX;
-                                float fdy = y4 - mLastGestureY;
+                                float fdx = focusX - mLastGestureX;
+                                float fdy = focusY - mLastGestureY;
 
                                 mPosX += fdx;
                                 mPosY += fdy;
@@ -148,8 +144,8 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                                 Invalidate();
 
                                 // Remember this touch position for the next move event
-                                mLastGestureX = x4;
-                                mLastGestureY = y4;
+                                mLastGestureX = focusX;
+                                mLastGestureY = focusY;
 
                             }
                             break;
@@ -163,15 +159,15 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                         case MotionEventActions.PointerUp:
                             // Index of the lifted pointer; e.g. action 0x0106 gives 0x0100 >> 8 =
                             // 1.
-                            int pointerIndex1 = (int)(e.Action & MotionEventActions.PointerIndexMask) >> (int)MotionEventActions.PointerIndexShift;
-                            int pointerId = e.GetPointerId(pointerIndex1);
+                            int liftedPointerIndex = (int)(e.Action & MotionEventActions.PointerIndexMask) >> (int)MotionEventActions.PointerIndexShift;
+                            int pointerId = e.GetPointerId(liftedPointerIndex);
 
                             // If the dragging finger lifts, the other one takes over (index 0
                             // lifts, index 1 becomes active). The last touch is reset to it so the
                             // next move does not jump.
                             if (pointerId == mActivePointerId)
                             {
-                                int newPointerIndex = pointerIndex1 == 0 ? 1 : 0;
+                                int newPointerIndex = liftedPointerIndex == 0 ? 1 : 0;
                                 mLastTouchX = e.GetX(newPointerIndex);
                                 mLastTouchY = e.GetY(newPointerIndex);
                                 mActivePointerId = e.GetPointerId(newPointerIndex);
@@ -230,11 +226,11 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
         private class ScaleListener : ScaleGestureDetector.SimpleOnScaleGestureListener
         {
 
-            private UseImageRender img;
+            private UseImageRender renderer;
 
-            public ScaleListener(UseImageRender img)
+            public ScaleListener(UseImageRender renderer)
             {
-                this.img = img;
+                this.renderer = renderer;
             }
 
             public override bool OnScale(ScaleGestureDetector detector)
@@ -244,10 +240,10 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                 if (detector.TimeDelta < 50 && detector.TimeDelta > 0)
                     return false;
 
-                img.mScaleFactor *= detector.ScaleFactor;
+                renderer.mScaleFactor *= detector.ScaleFactor;
 
                 // Don't let the object get too small or too large.
-                img.mScaleFactor = Math.Max(0.1f, Math.Min(img.mScaleFactor, 10.0f));
+                renderer.mScaleFactor = Math.Max(0.1f, Math.Min(renderer.mScaleFactor, 10.0f));
 
                 return true;
             }

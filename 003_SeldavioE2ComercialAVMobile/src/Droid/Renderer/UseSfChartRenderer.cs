@@ -39,7 +39,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
 
             // The first chart behavior is expected to be the trackball. Its touch location decides
             // which points keep a label.
-            var tk = this.chart.ChartBehaviors[0] as ChartTrackballBehaviorExt;
+            var trackball = this.chart.ChartBehaviors[0] as ChartTrackballBehaviorExt;
 
             for (int i = 0; i < dataPoints.Count; i++)
             {
@@ -47,22 +47,22 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                 var pt = dataPoints[i];
 
 
-                String XAxis = (String)pt.ChartDataPoint.GetX();
+                String xValue = (String)pt.ChartDataPoint.GetX();
 
 
 
                 // Only the point under the trackball keeps a label; all others are hidden.
-                if (pt.Series.GetDataPointIndex(tk.XLocation, tk.YLocation) == pt.DataPointIndex)
+                if (pt.Series.GetDataPointIndex(trackball.XLocation, trackball.YLocation) == pt.DataPointIndex)
                 {
                     // Set the desired string value to label text
                     if (pt.Series is Com.Syncfusion.Charts.ColumnSeries)
                     {
                         // e.g. X value "Jan" and label "120" give "Consumo em Jan: 120kWh".
-                        pt.Label = "Consumo em " + XAxis + ": " + pt.Label + "kWh";
+                        pt.Label = "Consumo em " + xValue + ": " + pt.Label + "kWh";
                     }
                     else if (pt.Series is Com.Syncfusion.Charts.LineSeries)
                     {
-                        pt.Label = "Período: " + XAxis + " - Consumo: " + pt.Label + "kWh";
+                        pt.Label = "Período: " + xValue + " - Consumo: " + pt.Label + "kWh";
 
                     }
 
@@ -88,7 +88,7 @@ namespace Seldavio.E2.Comercial.AV.Mobile.Droid.Renderer
                 return DateTime.Now;
             }
             DateTime offset = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            return offset.AddMilliseconds((double)((Date)date).Time);
+            return offset.AddMilliseconds(((Date)date).Time);
         }
 
 
